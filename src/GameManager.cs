@@ -196,7 +196,7 @@ public class GameManager : MonoBehaviour
         int returnVal = 0;
         // World and level are 1-based in save data. A score equal to a threshold counts: with
         // thresholds 100, 200, 300, a score of 200 earns 2 stars.
-        int[] levelScores = DataManager.Instance().Worlds.WorldList[SaveData.Instance().CurrentWorld-1].Levels[SaveData.Instance().CurrentLevel-1].Scores;
+        int[] levelScores = DataManager.Instance().Worlds.WorldList[SaveData.Instance().CurrentWorld-1].Levels[SaveData.Instance().CurrentLevel-1].Scores.ToArray();
         foreach( int score in levelScores )
         {
             if( mCurrentScore >= score )

@@ -30,7 +30,7 @@ public class PlayerControllerOld : MonoBehaviour
 	private AudioSource					mRevSource, mIdleSource;
 
 	private FlyText						mTrickFlyText;
-	private InputStateManager			mTrickTracker					= null;
+	private InputStateManager_Revised		mTrickTracker					= null;
 	private TrickNode					mCurrTrick						= null;
 	private GUIControl					mGUIControl						= null;
 	private GameObject					mStarOutline;
@@ -131,7 +131,7 @@ public class PlayerControllerOld : MonoBehaviour
 		mLegSuperSprite					= mHillBillStatic.transform.FindChild("SS_HillBillLeg").GetComponent<SuperSprite>();
 		mBodySuperSprite.PlayAnim("Idle_Body");
 
-		mTrickTracker					= GameObject.Find("MAN_TrickTracker").GetComponent<InputStateManager>();
+		mTrickTracker					= GameObject.Find("MAN_TrickTracker").GetComponent<InputStateManager_Revised>();
 		mLaunchVector					= new Vector3(20.0f, 50.0f, 0.0f);
 		mGUIControl						= GameObject.Find("OBJ_GUI_Control").GetComponent<GUIControl>();
 		mAngularDrag					= rigidbody.angularDrag;
@@ -292,7 +292,7 @@ public class PlayerControllerOld : MonoBehaviour
             // Tricks are polled here only in mouse mode. Otherwise mCurrTrick must be set
             // elsewhere.
             if (GameManager.Instance().IsMouse())
-                mCurrTrick = mTrickTracker.TrickUpdate();
+                mCurrTrick = mTrickTracker.TrickUpdate(false, 0);
 
             // A new trick can start only after the previous one has finished filling. A trick ID
             // of -1 is ignored.

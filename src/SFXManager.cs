@@ -372,7 +372,7 @@ public class SFXManager : MonoBehaviour
 	/// There is one dialog channel: a new line always cuts off the current one. Volume uses the SFX
 	/// master, not the music master.
 	/// </summary>
-	public AudioSource PlayDialog(string calloutID, float delay, float extraVolumeBias)
+	public AudioSource PlayDialog(string calloutID, float delay = 0, float extraVolumeBias = 1)
 	{
 		m_DialogSource.Stop(); // stop any dialog that was playing
 		int index = -1;
@@ -462,7 +462,7 @@ public class SFXManager : MonoBehaviour
 	}
 
 	// Plays a given SFX at its location/position, description are params provided
-	public AudioSource PlaySFX(string calloutID, Vector3 pos, float delay, bool looping, float closeDistance, float farDistance, float panLR, float extraVolumeBias)
+	public AudioSource PlaySFX(string calloutID, Vector3 pos, float delay, bool looping = false, float closeDistance = 0, float farDistance = 0, float panLR = 0, float extraVolumeBias = 1)
 	{
 		// Check if the given callout ID is valid
 		int index = -1;

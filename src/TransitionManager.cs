@@ -204,7 +204,7 @@ public class TransitionManager : MonoBehaviour
 	/// Returns false and ignores the request while a transition is running. Fade times are clamped
 	/// to Epsilon, which keeps the divisions in Update off zero, and a negative delay becomes zero.
 	/// </summary>
-	public bool FadeToScene(string sceneName, float delay, float fadeOutTime, float fadeInTime, int loadScreenIndex, bool showProgress)
+	public bool FadeToScene(string sceneName, float delay, float fadeOutTime, float fadeInTime, int loadScreenIndex = 0, bool showProgress = false)
 	{
 		
 		if (m_IsFading)
