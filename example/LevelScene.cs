@@ -1,12 +1,8 @@
 // Console host playing the engine's part: builds a level scene (LVL_<world>-<level>) with what the level scripts look up.
-using System;
 using UnityEngine;
 
 public static class LevelScene
 {
-	// Rider start and track layout along x (the rider rides towards -x, which is screen right for the camera looking down -z).
-	public static readonly Vector3 RiderStart = new Vector3(0f, 5f, 0f);
-
 	public static void Build(string sceneName)
 	{
 		string[] wl = sceneName.Substring(4).Split('-');
@@ -31,12 +27,14 @@ public static class LevelScene
 	static void BuildRider()
 	{
 		GameObject player = Obj("OBJ_Player", null, null, "Player");
-		player.transform.position = RiderStart;
+		// The rider starts at x 0 and rides towards -x, which is screen right for the camera looking down -z.
+		player.transform.position = new Vector3(0f, 5f, 0f);
 		Rigidbody body = player.AddComponent<Rigidbody>();
 		body.mass = 10f;
 		body.useGravity = false;
 		Box(player, new Vector3(8f, 6f, 4f));
 		PlayerController pc = player.AddComponent<PlayerController>();
+		pc.mMaxVelocity = 120f;
 		pc.mRampParticles = new ParticleSystem[] { Particle("PTL_RampDust01", player, 1f), Particle("PTL_RampDust02", player, 1f) };
 
 		GameObject model = Obj("FBX_Bill02", player);
@@ -108,7 +106,7 @@ public static class LevelScene
 
 	static CameraController BuildCamera()
 	{
-		GameObject main = Obj("CAM_Main", null, "MainCamera");
+		GameObject main = Obj("Main Camera", null, "MainCamera");
 		main.transform.position = new Vector3(80f, 20f, 15f);
 		main.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		Camera camera = main.AddComponent<Camera>();
@@ -161,10 +159,10 @@ public static class LevelScene
 		GameObject menu = Obj("OBJ_PauseMenu", cam);
 		GameObject sfx = Panel("SFXButton", menu, false).gameObject;
 		Obj("OBJ_X", sfx);
-		Add<UIButton>(sfx, gui, "MuteSound");
+		Bind(sfx.AddComponent<UIButton>(), gui, "MuteSound");
 		GameObject music = Panel("MusicButton", menu, false).gameObject;
 		Obj("OBJ_X", music);
-		Add<UIButton>(music, gui, "MuteMusic");
+		Bind(music.AddComponent<UIButton>(), gui, "MuteMusic");
 		GameObject tricks = Panel("TrickListParent", menu, false).gameObject;
 		Obj("TrickScrollList", tricks).AddComponent<UIScrollList>();
 		Obj("TXT_TrickTitle", tricks).AddComponent<SpriteText>();
@@ -327,12 +325,11 @@ public static class LevelScene
 
 	static UIButton Button(string name, GameObject parent, MonoBehaviour target, string method)
 	{
-		return Add<UIButton>(Obj(name, parent), target, method);
+		return Bind(Obj(name, parent).AddComponent<UIButton>(), target, method);
 	}
 
-	static UIButton Add<T>(GameObject go, MonoBehaviour target, string method) where T : UIButton
+	static UIButton Bind(UIButton button, MonoBehaviour target, string method)
 	{
-		UIButton button = go.AddComponent<T>();
 		button.scriptWithMethodToInvoke = target;
 		button.methodToInvoke = method;
 		return button;
@@ -360,7 +357,7 @@ public static class LevelScene
 		return go;
 	}
 
-	internal static Mesh Quad()
+	static Mesh Quad()
 	{
 		Mesh mesh = new Mesh();
 		mesh.uv = new Vector2[] { new Vector2(0f, 0f), new Vector2(0.5f, 0f), new Vector2(0f, 0.5f), new Vector2(0.5f, 0.5f) };

@@ -86,7 +86,7 @@ public static class Program
 		{
 			if (!Do(a))
 			{
-				Console.WriteLine("commands: frames N | tap PATH | send PATH METHOD | mouse down|move|up X Y | touch began|moved|ended X Y [FINGER] | trigger PATH PATH | collide PATH PATH VX VY VZ | velocity PATH VX VY VZ | wheels on|off [GROUND_PATH] | show [PATH] | quit");
+				Console.WriteLine("commands: frames N | tap PATH | send PATH METHOD | mouse down|move|up X Y | touch began|moved|ended X Y [FINGER] | trigger PATH PATH | collide PATH PATH VX VY VZ | velocity PATH VX VY VZ | wheels on|off [GROUND_PATH] | show [PATH] | pause on|off | quit");
 				return;
 			}
 		}
@@ -174,6 +174,14 @@ public static class Program
 				return true;
 			case "show":
 				Show.Tree(a.Length > 1 ? Need(a[1]) : null);
+				return true;
+			case "pause":
+				if (a.Length < 2 || (a[1] != "on" && a[1] != "off")) return false;
+				foreach (GameObject go in Engine.Objects.ToArray())
+				{
+					Engine.Send(go, "OnApplicationPause", a[1] == "on");
+				}
+				Console.WriteLine("app " + (a[1] == "on" ? "paused" : "resumed"));
 				return true;
 			case "quit":
 				Application.Quit();
@@ -376,7 +384,8 @@ public static class Show
 
 	static void Print(Transform t, int depth)
 	{
-		Console.WriteLine(new string(' ', depth * 2) + t.name + " " + State(t.gameObject));
+		string state = (State(t.gameObject) + Where(t)).Trim();
+		Console.WriteLine(new string(' ', depth * 2) + t.name + (state.Length > 0 ? " " + state : string.Empty));
 		foreach (Transform child in t)
 		{
 			Print(child, depth + 1);
@@ -427,6 +436,12 @@ public static class Show
 		{
 			sb.Append("collider off ");
 		}
+		TransitionManager fade = go.GetComponent<TransitionManager>();
+		if (fade != null && fade.IsFading)
+		{
+			Texture2D[] screens = (Texture2D[])global::Build.Get(fade, "m_LoadingBGs");
+			sb.Append("loading screen " + screens[(int)global::Build.Get(fade, "m_CurrTexture")].name + " ");
+		}
 		Animation anim = go.GetComponent<Animation>();
 		if (anim != null && anim.isPlaying)
 		{
@@ -437,6 +452,51 @@ public static class Show
 		{
 			sb.Append("playing " + audio.clip.name + (audio.mute ? " (muted) " : " "));
 		}
+		UISlider slider = go.GetComponent<UISlider>();
+		if (slider != null)
+		{
+			sb.Append("slider " + N(slider.Value) + " ");
+		}
+		ParticleSystem ps = go.GetComponent<ParticleSystem>();
+		if (ps != null && (ps.isPlaying || ps.isPaused))
+		{
+			sb.Append(ps.isPaused ? "particles paused " : "particles on ");
+		}
+		MeshFilter mf = go.GetComponent<MeshFilter>();
+		if (mf != null && mf.sharedMesh != null && mf.sharedMesh.uv.Length > 0)
+		{
+			sb.Append("uv " + N(mf.sharedMesh.uv[0].x) + "," + N(mf.sharedMesh.uv[0].y) + " ");
+		}
+		Rigidbody body = go.GetComponent<Rigidbody>();
+		if (body != null && (body.isKinematic || body.IsSleeping()))
+		{
+			sb.Append(body.isKinematic ? "kinematic " : "asleep ");
+		}
 		return sb.ToString().TrimEnd();
+	}
+
+	// Only in `show`: where the object is (when it is off its parent's origin) and how it is turned.
+	static string Where(Transform t)
+	{
+		string s = string.Empty;
+		if (t.localPosition != Vector3.zero)
+		{
+			s += " at " + N(t.position.x) + "," + N(t.position.y) + "," + N(t.position.z);
+		}
+		if (t.localRotation != Quaternion.identity)
+		{
+			s += " rot " + N(t.localEulerAngles.x) + "," + N(t.localEulerAngles.y) + "," + N(t.localEulerAngles.z);
+		}
+		Rigidbody body = t.GetComponent<Rigidbody>();
+		if (body != null && body.velocity != Vector3.zero)
+		{
+			s += " moving " + N(body.velocity.x) + "," + N(body.velocity.y) + "," + N(body.velocity.z);
+		}
+		return s;
+	}
+
+	static string N(float f)
+	{
+		return f.ToString("0.##", CultureInfo.InvariantCulture);
 	}
 }

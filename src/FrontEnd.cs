@@ -142,10 +142,6 @@ public class FrontEnd : MonoBehaviour
         m_BikeMat = Resources.Load("_FBXImports/Materials/MAT_Bike") as Material;
         m_BodyMat = Resources.Load("_FBXImports/Materials/MAT_Costume") as Material;
 
-        //Assign world and level numbers
-        m_WorldNumber = SaveData.Instance().CurrentWorld;
-        m_LevelNumber = SaveData.Instance().CurrentLevel;
-
         //If the game hasn't been bought yet
         if (SaveData.Instance().CurrentWorld > 2 && !SaveData.Instance().HasBoughtGame())
         {
@@ -153,6 +149,10 @@ public class FrontEnd : MonoBehaviour
             SaveData.Instance().CurrentWorld = 2;
             SaveData.Instance().CurrentLevel = 10;
         }
+
+        //Assign world and level numbers
+        m_WorldNumber = SaveData.Instance().CurrentWorld;
+        m_LevelNumber = SaveData.Instance().CurrentLevel;
 
         //Assign panel objects
         m_MainPanel = transform.FindChild("OBJ_MainPanel").GetComponent<UIPanel>();

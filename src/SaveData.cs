@@ -85,10 +85,12 @@ public class SaveData : MonoBehaviour {
 
     void OnApplicationPause(bool pauseStatus)
     {
-        // Going to background ends the analytics session and returning starts a new one.
+        // Going to background ends the analytics session and writes the save (the app may be
+        // closed while in background); returning starts a new session.
         if (pauseStatus == true)
         {
             FlurryAgent.Instance.onEndSession();
+            PlayerPrefs.Flush();
         }
         else
         {

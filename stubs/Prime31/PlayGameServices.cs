@@ -37,12 +37,22 @@ public static class PlayGameServices
 
 	public static void enableDebugLog(bool shouldEnable) { }
 
-	// Signed in on a later frame, then authenticationSucceededEvent with the player id.
+	// Stand-in only (tests): when set, sign-in fails with this error.
+	public static string SignInError = null;
+
+	// Signed in on a later frame, then authenticationSucceededEvent with the player id (or, with SignInError set,
+	// authenticationFailedEvent with it).
 	public static void authenticate()
 	{
 		Debug.Log("[Game services stand-in] sign in");
+		string error = SignInError;
 		Engine.Later(() =>
 		{
+			if (error != null)
+			{
+				if (GPGManager.authenticationFailedEvent != null) GPGManager.authenticationFailedEvent(error);
+				return;
+			}
 			m_SignedIn = true;
 			if (GPGManager.authenticationSucceededEvent != null) GPGManager.authenticationSucceededEvent("player");
 		});
@@ -105,6 +115,7 @@ public static class PlayGameServices
 	public static void ResetForTest()
 	{
 		m_SignedIn = false;
+		SignInError = null;
 		SubmittedScores.Clear();
 		UnlockedAchievements.Clear();
 		GPGManager.authenticationSucceededEvent = null;

@@ -69,15 +69,23 @@ namespace UnityEngine
 			{
 				s_Touches = s_NextTouches;
 				s_NextTouches = null;
-				return;
 			}
-			System.Collections.Generic.List<Touch> kept = new System.Collections.Generic.List<Touch>();
-			foreach (Touch t in s_Touches)
+			else
 			{
-				if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
-					kept.Add(new Touch(t.fingerId, t.position, TouchPhase.Stationary));
+				System.Collections.Generic.List<Touch> kept = new System.Collections.Generic.List<Touch>();
+				foreach (Touch t in s_Touches)
+				{
+					if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+						kept.Add(new Touch(t.fingerId, t.position, TouchPhase.Stationary));
+				}
+				s_Touches = kept.ToArray();
 			}
-			s_Touches = kept.ToArray();
+			// As on a phone, the mouse follows the first touch while there are touches (the position stays after it lifts).
+			if (s_Touches.Length > 0)
+			{
+				s_MousePosition = s_NextMousePosition = s_Touches[0].position;
+				s_Held = s_Touches[0].phase != TouchPhase.Ended && s_Touches[0].phase != TouchPhase.Canceled;
+			}
 		}
 
 		internal static void Reset()

@@ -41,6 +41,7 @@ namespace UnityEngine
 		public RigidbodyInterpolation interpolation = RigidbodyInterpolation.None;
 		public Vector3 centerOfMass = Vector3.zero;
 		public float sleepVelocity = 0.14f;
+		public float sleepAngularVelocity = 0.14f;
 
 		/// <summary>Setting a non-zero velocity wakes the body.</summary>
 		public Vector3 velocity
@@ -92,6 +93,9 @@ namespace UnityEngine
 			if((constraints & RigidbodyConstraints.FreezePositionY) != 0) m_Velocity.y = 0f;
 			if((constraints & RigidbodyConstraints.FreezePositionZ) != 0) m_Velocity.z = 0f;
 			transform.position += m_Velocity * deltaTime;
+			// As the engine does, a body slower than its sleep thresholds falls asleep by itself.
+			if(m_Velocity.magnitude < sleepVelocity && angularVelocity.magnitude < sleepAngularVelocity)
+				m_Sleeping = true;
 		}
 	}
 }

@@ -1,0 +1,333 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Services S1-S7: save data, game services, social, analytics, expansion files, scene fades, data XML.
+public class ServiceTests
+{
+	static string Log(Action action)
+	{
+		TextWriter console = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return log.ToString();
+	}
+
+	// As the host's `pause on|off`: the app going to the background or back.
+	static void AppPause(bool paused)
+	{
+		foreach (GameObject go in Engine.Objects.ToArray())
+		{
+			Engine.Send(go, "OnApplicationPause", paused);
+		}
+	}
+
+	static void ToLevelAndBack()
+	{
+		Play.Tap("OBJ_Play");
+		Play.Tap("OBJ_World1/OBJ_ButtonReciever");
+		Play.Tap("OBJ_LevelButton1", 60);
+		Assert.Equal("LVL_1-1", Application.loadedLevelName);
+		Play.Tap("OBJ_PauseButton", 15);
+		Play.Tap("OBJ_MenuExit/OBJ_ToMenu", 60);
+		Assert.Equal("FrontEnd", Application.loadedLevelName);
+		FrontEnd.NEXT_MODEL = FrontEnd.eStartingModel.MAIN;
+	}
+
+	// S1
+	[Fact]
+	public void SettingsSavedOnQuitAreThereWhenTheGameStartsAgain()
+	{
+		Play.Start("FrontEnd");
+		Play.Tap("OBJ_Options");
+		Play.Tap("OBJ_MuteSound");
+		Play.Tap("OBJ_FlipHandLeft");
+		Application.Quit();
+
+		Play.Restart("FrontEnd");
+
+		Assert.True(SaveData.Instance().MutedSFX);
+		Assert.True(SaveData.Instance().LeftHanded);
+		Assert.True(Play.Find("OBJ_FlipHandRight").activeSelf);
+	}
+
+	[Fact]
+	public void SaveIsWrittenWhenTheAppIsPausedAndWhenALevelIsLeft()
+	{
+		Play.Start("FrontEnd");
+		string save = PreviewLabs.PlayerPrefs.FilePath;
+		Play.Tap("OBJ_Options");
+		Play.Tap("OBJ_MuteMusic");
+		Assert.False(File.Exists(save));
+
+		AppPause(true);
+		Assert.Contains("MutedMUS\t1", File.ReadAllText(save));
+		AppPause(false);
+
+		Play.Tap("OBJ_OptionsPanel/OBJ_Back");
+		ToLevelAndBack();
+		Assert.Contains("CurrentLevel\t1", File.ReadAllText(save));
+	}
+
+	[Fact]
+	public void DeletedSaveKeepsBikeAndCostumeOneOwnedAfterRestart()
+	{
+		Play.Start("FrontEnd");
+		Play.Tap("OBJ_Options");
+		Play.Tap("OBJ_MuteSound");
+		AppPause(true);
+		Play.Tap("OBJ_DeleteSaveButton");
+		Play.Tap("OBJ_DeleteSave/OBJ_Delete", 80);
+
+		Play.Restart("FrontEnd");
+
+		Assert.False(SaveData.Instance().MutedSFX);
+		Assert.True(SaveData.Instance().GetOwnsBike(1));
+		Assert.True(SaveData.Instance().GetOwnsCostume(1));
+	}
+
+	// S2
+	[Fact]
+	public void SignInOnALaterFrameReportsWorldScoresTotalAndFinishedWorlds()
+	{
+		Play.Start("FrontEnd");
+		SaveData.Instance().SetScore(1, 1, 120);
+		SaveData.Instance().SetScore(1, 10, 30);
+		SaveData.Instance().SetScore(2, 3, 80);
+		SaveData.Instance().SetLevelCompletion(1, 10, 2);
+		SaveData.Instance().SendSavesToFile();
+
+		Play.Restart("FrontEnd", 1);
+		Assert.False(GoalTracker.Instance.IsPlayerAuthenticated());
+		Play.Frames(3);
+
+		Assert.True(GoalTracker.Instance.IsPlayerAuthenticated());
+		Assert.Equal(150L, PlayGameServices.SubmittedScores["LEADERBOARD_ID_WORLD_1"]);
+		Assert.Equal(80L, PlayGameServices.SubmittedScores["LEADERBOARD_ID_WORLD_2"]);
+		Assert.Equal(230L, PlayGameServices.SubmittedScores["LEADERBOARD_ID_TOTAL"]);
+		Assert.Equal(new List<string> { "ACHIEVEMENT_ID_WORLD_1" }, PlayGameServices.UnlockedAchievements);
+		Play.Tap("OBJ_ExtrasButton");
+		Assert.Contains("leaderboards: LEADERBOARD_ID_WORLD_1: 150", Log(() => Play.Tap("OBJ_Extras/OBJ_GameServices")));
+	}
+
+	[Fact]
+	public void FailedSignInIsLoggedAndLeavesThePlayerSignedOut()
+	{
+		Engine.Reset();
+		PlayGameServices.ResetForTest();
+		PlayGameServices.SignInError = "network down";
+
+		string log = Log(() => { GoalTracker.Instance.Check(); Play.Frames(2); });
+
+		Assert.Contains("Failed GS Authentication with error: network down", log);
+		Assert.False(GoalTracker.Instance.IsPlayerAuthenticated());
+	}
+
+	// S3
+	[Fact]
+	public void FacebookAcceptLogsInThenAsksToPublishAndPostsTheFacebike()
+	{
+		Play.Start("FrontEnd");
+		Play.Tap("OBJ_ExtrasButton");
+		Play.Tap("OBJ_Extras/OBJ_Facebook");
+
+		string asked = Log(() => Play.Tap("OBJ_PanelBG/OBJ_Accept", 0));
+		Assert.Contains("log in with read permissions: email", asked);
+		Assert.DoesNotContain("reauthorize with publish permissions", asked);
+
+		string answered = Log(() => Play.Frames(3));
+		Assert.Contains("publish_stream", SocialNetworking.Instance().FBGetCurrentPermissions());
+		Assert.Contains("post POST me/feed {description: I liked the game and got the Facebike!", answered);
+		Assert.True(SaveData.Instance().GetOwnsBike(2));
+	}
+
+	[Fact]
+	public void FacebookPostsOnlyWithThePublishPermissionAndLogsOut()
+	{
+		Engine.Reset();
+		FacebookAndroid.ResetForTest();
+		SocialNetworking social = SocialNetworking.Instance();
+
+		social.FBLogin(new string[0]);
+		Play.Frames(1);
+		Assert.Equal(new List<object> { "email" }, social.FBGetCurrentPermissions());
+		Assert.DoesNotContain("[Facebook stand-in] post", Log(() => social.FBPostMessageToWall("hello")));
+
+		social.FBReauthorizeWithPublishPermissions(new string[] { "publish_stream" }, FacebookSessionDefaultAudience.Friends);
+		Play.Frames(1);
+		Assert.Contains("[Facebook stand-in] post message: hello", Log(() => social.FBPostMessageToWall("hello")));
+
+		social.FBLogout();
+		Assert.False(social.FBIsSessionValid());
+	}
+
+	[Fact]
+	public void TwitterPostsStatusesOf140CharactersAtMostWithAnImage()
+	{
+		Engine.Reset();
+		TwitterAndroid.ResetForTest();
+		SocialNetworking social = SocialNetworking.Instance();
+		social.TWInitialize("key", "secret");
+		TwitterAndroid.showLoginDialog();
+		Play.Frames(1);
+		Assert.True(social.TWIsLoggedIn());
+		List<object> posted = new List<object>();
+		TwitterManager.requestDidFinishEvent += posted.Add;
+
+		social.TWPostStatusUpdate(new string('a', 141));
+		social.TWPostStatusUpdate(new string('b', 140), "_Textures/_LoadingScreens/TEX_LoadingBG_00");
+		Play.Frames(1);
+
+		Assert.Single(posted);
+		Assert.Contains("bbb, image of ", (string)posted[0]);
+	}
+
+	// S4
+	[Fact]
+	public void AnalyticsSessionRunsWithTheAppAndEventsCarryTheirParameters()
+	{
+		Assert.Contains("[Flurry] start session", Log(() => Play.Start("FrontEnd")));
+		Play.Tap("OBJ_ExtrasButton");
+		Assert.Contains("[Flurry] event: Clicked Game Services Button {Already Logged In=true}", Log(() => Play.Tap("OBJ_Extras/OBJ_GameServices")));
+		Assert.Contains("[Flurry] end session", Log(() => AppPause(true)));
+		Assert.Contains("[Flurry] start session", Log(() => AppPause(false)));
+		Assert.Contains("[Flurry] end session", Log(Application.Quit));
+	}
+
+	[Fact]
+	public void AnalyticsSampleButtonWarnsOffDeviceAndCallsNothingNative()
+	{
+		Play.Start(OtherScenes.Analytics);
+		Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+
+		string log = Log(() =>
+		{
+			Input.SetMouse(centre, true);
+			Play.Frames(1);
+			Input.SetMouse(centre, false);
+			Play.Frames(1);
+		});
+
+		Assert.Contains("events will be reported only from device", log);
+		Assert.DoesNotContain("Exception", log);
+	}
+
+	// S5
+	static string ObbFolder()
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "game-test-obb");
+		if (Directory.Exists(folder))
+		{
+			Directory.Delete(folder, true);
+		}
+		GooglePlayDownloader.StorageFolder = folder;
+		return folder;
+	}
+
+	[Fact]
+	public void ExpansionScreenLoadsThePresentMainFileAndGoesToTheFrontEnd()
+	{
+		string folder = ObbFolder();
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "main.1.game.obb"), "obb");
+		Play.Start(OtherScenes.Expansion, 0);
+		Application.platform = RuntimePlatform.Android;
+
+		Play.Frames(40);
+
+		Assert.Equal("FrontEnd", Application.loadedLevelName);
+		GooglePlayDownloader.StorageFolder = "obb";
+	}
+
+	[Fact]
+	public void ExpansionScreenExplainsEachMissingCaseAndConfirmWaitsForTheFile()
+	{
+		string folder = ObbFolder();
+		bool quit = false;
+		Play.Start(OtherScenes.Expansion);
+		Engine.OnQuit = delegate { quit = true; };
+		Assert.StartsWith("Use GooglePlayDownloader only on Android", Play.Text("TXT_Message"));
+		Assert.True(Play.Find("OBJ_Deny").activeSelf);
+
+		Application.platform = RuntimePlatform.Android;
+		Play.Frames(1);
+		Assert.Equal("External storage is not available!", Play.Text("TXT_Message"));
+
+		Directory.CreateDirectory(folder);
+		Play.Frames(1);
+		Assert.StartsWith("Hill Bill requires a download", Play.Text("TXT_Message"));
+		Play.Tap("OBJ_Confirm", 30);
+		Assert.Equal(OtherScenes.Expansion, Application.loadedLevelName);
+		File.WriteAllText(Path.Combine(folder, "main.1.game.obb"), "obb");
+		Play.Frames(30);
+		Assert.Equal("FrontEnd", Application.loadedLevelName);
+
+		Play.Start(OtherScenes.Expansion);
+		Play.Tap("OBJ_Deny");
+		Assert.True(quit);
+		Engine.OnQuit = null;
+		GooglePlayDownloader.StorageFolder = "obb";
+	}
+
+	// S6
+	[Fact]
+	public void SceneFadeRefusesRequestsWhileItFadesOutLoadsAndFadesIn()
+	{
+		Play.Start("FrontEnd");
+		Play.Tap("OBJ_Play");
+		Play.Tap("OBJ_World1/OBJ_ButtonReciever");
+		TransitionManager fade = TransitionManager.Instance();
+
+		string log = Log(() => Play.Tap("OBJ_LevelButton1", 5));
+		Assert.True(fade.IsFading);
+		Assert.False(fade.FadeToScene("Credits", 0f, 1f, 1f));
+		Assert.Equal("FrontEnd", Application.loadedLevelName);
+		log += Log(() => Play.Frames(30));
+		Assert.Equal("LVL_1-1", Application.loadedLevelName);
+		Assert.True(fade.IsFading);
+		log += Log(() => Play.Frames(30));
+		Assert.False(fade.IsFading);
+		Assert.True(fade.TextureCount > 0);
+		Assert.DoesNotContain("Exception", log);
+
+		Play.Tap("OBJ_PauseButton", 15);
+		Play.Tap("OBJ_MenuExit/OBJ_ToMenu", 60);
+		Assert.Equal("LVL_1-1", fade.LastScene);
+		FrontEnd.NEXT_MODEL = FrontEnd.eStartingModel.MAIN;
+	}
+
+	// S7
+	[Fact]
+	public void DataXmlWrittenBackReadsAgainTheSame()
+	{
+		Engine.Reset();
+		DataManager data = DataManager.Instance();
+
+		string worlds = WorldsCollection.SerializeToXML(data.Worlds);
+		WorldsCollection worldsAgain = new WorldsCollection().DeserializeFromString(worlds);
+		Assert.Equal(worlds, WorldsCollection.SerializeToXML(worldsAgain));
+		Assert.Equal(data.Worlds.WorldList[1].Name, worldsAgain.WorldList[1].Name);
+		Assert.Equal(data.Worlds.WorldList[0].Levels[9].Scores, worldsAgain.WorldList[0].Levels[9].Scores);
+
+		string shop = ShopCollection.SerializeToXML(data.Shop);
+		ShopCollection shopAgain = new ShopCollection().DeserializeFromString(shop);
+		Assert.Equal(shop, ShopCollection.SerializeToXML(shopAgain));
+		Assert.Equal(data.Shop.Bikes.GetBikeByID(3).Cost, shopAgain.Bikes.GetBikeByID(3).Cost);
+		Assert.Equal(data.Shop.Costumes.CostumeList.Count, shopAgain.Costumes.CostumeList.Count);
+
+		string social = SocialPostCollection.SerializeToXML(data.SocialData);
+		SocialPostCollection socialAgain = new SocialPostCollection().DeserializeFromString(social);
+		Assert.Equal(social, SocialPostCollection.SerializeToXML(socialAgain));
+		Assert.Equal(data.SocialData.GetPostInfo("Bike").Message, socialAgain.GetPostInfo("Bike").Message);
+	}
+}
