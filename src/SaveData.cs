@@ -85,12 +85,11 @@ public class SaveData : MonoBehaviour {
 
     void OnApplicationPause(bool pauseStatus)
     {
-        // Going to background ends the analytics session and writes the save (the app may be
-        // closed while in background); returning starts a new session.
+        // Going to background ends the analytics session and returning starts a new one.
         if (pauseStatus == true)
         {
             FlurryAgent.Instance.onEndSession();
-            PlayerPrefs.Flush();
+            SendSavesToFile();
         }
         else
         {
