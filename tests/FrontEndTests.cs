@@ -4,21 +4,12 @@ using UnityEngine;
 using Xunit;
 
 // Front-end jobs F1-F8 (issue 5), played through the FrontEnd scene as the host builds it.
-public class FrontEndTests : IDisposable
+public class FrontEndTests
 {
 	const string WAIT = "PLEASE WAIT WHILE WE CHECK FOR YOUR PURCHASE INFORMATION";
 
-	// The menu's start screen is static: later tests of other classes start at the main menu.
-	public void Dispose()
+	static void Start()
 	{
-		FrontEnd.NEXT_MODEL = FrontEnd.eStartingModel.MAIN;
-		FrontEnd.BeatLastLevel = false;
-	}
-
-	static void Start(FrontEnd.eStartingModel model = FrontEnd.eStartingModel.MAIN)
-	{
-		FrontEnd.NEXT_MODEL = model;
-		FrontEnd.BeatLastLevel = false;
 		Play.Start("FrontEnd");
 	}
 
@@ -28,22 +19,6 @@ public class FrontEndTests : IDisposable
 		FrontEnd.NEXT_MODEL = model;
 		Application.LoadLevel("FrontEnd");
 		Play.Frames(40);
-	}
-
-	static string Log(Action action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return log.ToString();
 	}
 
 	static bool Locked(int world)
@@ -65,7 +40,7 @@ public class FrontEndTests : IDisposable
 	[Fact]
 	public void F1_MenuStartShowsPanelsRiderMusicAndOnlyWorldOneOpen()
 	{
-		string log = Log(delegate { Start(); });
+		string log = Play.Log(delegate { Start(); });
 
 		Assert.DoesNotContain("Exception", log);
 		Assert.Equal(0, SaveData.Instance().SpangledBucks);
@@ -183,7 +158,7 @@ public class FrontEndTests : IDisposable
 		Play.Tap("OBJ_StorePanel/OBJ_Buy");
 		Assert.True(Shown("OBJ_PanelBG"));
 
-		string log = Log(delegate { Play.Tap("OBJ_PanelBG/OBJ_Accept"); });
+		string log = Play.Log(delegate { Play.Tap("OBJ_PanelBG/OBJ_Accept"); });
 		Assert.True(FacebookAndroid.isSessionValid());
 		Assert.Contains("publish_stream", FacebookAndroid.getSessionPermissions());
 		Assert.Contains("[Facebook stand-in] post", log);
@@ -193,7 +168,7 @@ public class FrontEndTests : IDisposable
 		Assert.False(Shown("OBJ_PanelBG"));
 
 		Play.Tap("OBJ_BikeShopObject03(Clone)/OBJ_ButtonTrigger");
-		log = Log(delegate { Play.Tap("OBJ_StorePanel/OBJ_Buy"); });
+		log = Play.Log(delegate { Play.Tap("OBJ_StorePanel/OBJ_Buy"); });
 		Assert.Contains("I just bought the Dirt Bike", log);
 	}
 
@@ -208,7 +183,7 @@ public class FrontEndTests : IDisposable
 		Assert.False(Shown("OBJ_PanelBG"));
 		Play.Tap("OBJ_Shop");
 		Play.Tap("OBJ_BikeShopObject03(Clone)/OBJ_ButtonTrigger");
-		string log = Log(delegate { Play.Tap("OBJ_StorePanel/OBJ_Buy"); });
+		string log = Play.Log(delegate { Play.Tap("OBJ_StorePanel/OBJ_Buy"); });
 
 		Assert.False(FacebookAndroid.isSessionValid());
 		Assert.False(SaveData.Instance().GetOwnsBike(2));
@@ -276,7 +251,7 @@ public class FrontEndTests : IDisposable
 			Assert.True(Shown("OBJ_Extras"));
 			Play.Tap("OBJ_Extras/OBJ_Twitter");
 			Assert.Equal("https://studio.example/twitter", url);
-			Assert.Contains("leaderboards", Log(delegate { Play.Tap("OBJ_Extras/OBJ_GameServices"); }));
+			Assert.Contains("leaderboards", Play.Log(delegate { Play.Tap("OBJ_Extras/OBJ_GameServices"); }));
 			Play.Tap("OBJ_ExtrasButton");
 			Assert.False(Shown("OBJ_Extras"));
 

@@ -11,8 +11,6 @@ public class LevelTests
 	// From the menu into 1-1 (the menu unlocks the first tricks), as a player gets there.
 	static void EnterLevel()
 	{
-		// A fresh program opens on the main panel (another test may have left the shop as the next screen).
-		FrontEnd.NEXT_MODEL = FrontEnd.eStartingModel.MAIN;
 		Play.Start("FrontEnd");
 		Play.Tap("OBJ_Play");
 		Play.Tap("OBJ_World1/OBJ_ButtonReciever");

@@ -7,24 +7,18 @@ public static class Play
 {
 	public static void Start(string scene, int frames = 40)
 	{
-		Engine.Reset();
-		FacebookAndroid.ResetForTest();
-		TwitterAndroid.ResetForTest();
-		PlayGameServices.ResetForTest();
-		GoogleIAB.ResetForTest();
 		string save = Path.Combine(Path.GetTempPath(), "game-test-prefs.txt");
 		File.Delete(save);
 		PreviewLabs.PlayerPrefs.FilePath = save;
-		Application.platform = RuntimePlatform.WindowsEditor;
-		Engine.SceneBuilder = Program.BuildScene;
-		Prefabs.RegisterAll();
-		Application.LoadLevel(scene);
-		Frames(frames);
+		Restart(scene, frames);
 	}
 
 	// Starts the game again on the save file left by the last run, as a second run of the program would.
 	public static void Restart(string scene, int frames = 40)
 	{
+		// A new program opens the menu on its main panel.
+		FrontEnd.NEXT_MODEL = FrontEnd.eStartingModel.MAIN;
+		FrontEnd.BeatLastLevel = false;
 		Engine.Reset();
 		FacebookAndroid.ResetForTest();
 		TwitterAndroid.ResetForTest();
@@ -32,6 +26,7 @@ public static class Play
 		GoogleIAB.ResetForTest();
 		PreviewLabs.PlayerPrefs.FilePath = PreviewLabs.PlayerPrefs.FilePath;
 		Application.platform = RuntimePlatform.WindowsEditor;
+		Engine.SceneBuilder = Program.BuildScene;
 		Prefabs.RegisterAll();
 		Application.LoadLevel(scene);
 		Frames(frames);
@@ -56,6 +51,23 @@ public static class Play
 	{
 		Assert.True(Find(path).GetComponent<UIButton>().Tap(), "tap refused: " + path);
 		Frames(frames);
+	}
+
+	// What the game prints to the console while the action runs.
+	public static string Log(System.Action action)
+	{
+		TextWriter console = System.Console.Out;
+		StringWriter log = new StringWriter();
+		System.Console.SetOut(log);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			System.Console.SetOut(console);
+		}
+		return log.ToString();
 	}
 
 	public static string Text(string path)

@@ -7,22 +7,6 @@ using Xunit;
 // Services S1-S7: save data, game services, social, analytics, expansion files, scene fades, data XML.
 public class ServiceTests
 {
-	static string Log(Action action)
-	{
-		TextWriter console = Console.Out;
-		StringWriter log = new StringWriter();
-		Console.SetOut(log);
-		try
-		{
-			action();
-		}
-		finally
-		{
-			Console.SetOut(console);
-		}
-		return log.ToString();
-	}
-
 	// As the host's `pause on|off`: the app going to the background or back.
 	static void AppPause(bool paused)
 	{
@@ -41,7 +25,6 @@ public class ServiceTests
 		Play.Tap("OBJ_PauseButton", 15);
 		Play.Tap("OBJ_MenuExit/OBJ_ToMenu", 60);
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
-		FrontEnd.NEXT_MODEL = FrontEnd.eStartingModel.MAIN;
 	}
 
 	// S1
@@ -117,7 +100,7 @@ public class ServiceTests
 		Assert.Equal(230L, PlayGameServices.SubmittedScores["LEADERBOARD_ID_TOTAL"]);
 		Assert.Equal(new List<string> { "ACHIEVEMENT_ID_WORLD_1" }, PlayGameServices.UnlockedAchievements);
 		Play.Tap("OBJ_ExtrasButton");
-		Assert.Contains("leaderboards: LEADERBOARD_ID_WORLD_1: 150", Log(() => Play.Tap("OBJ_Extras/OBJ_GameServices")));
+		Assert.Contains("leaderboards: LEADERBOARD_ID_WORLD_1: 150", Play.Log(() => Play.Tap("OBJ_Extras/OBJ_GameServices")));
 	}
 
 	[Fact]
@@ -127,7 +110,7 @@ public class ServiceTests
 		PlayGameServices.ResetForTest();
 		PlayGameServices.SignInError = "network down";
 
-		string log = Log(() => { GoalTracker.Instance.Check(); Play.Frames(2); });
+		string log = Play.Log(() => { GoalTracker.Instance.Check(); Play.Frames(2); });
 
 		Assert.Contains("Failed GS Authentication with error: network down", log);
 		Assert.False(GoalTracker.Instance.IsPlayerAuthenticated());
@@ -141,11 +124,11 @@ public class ServiceTests
 		Play.Tap("OBJ_ExtrasButton");
 		Play.Tap("OBJ_Extras/OBJ_Facebook");
 
-		string asked = Log(() => Play.Tap("OBJ_PanelBG/OBJ_Accept", 0));
+		string asked = Play.Log(() => Play.Tap("OBJ_PanelBG/OBJ_Accept", 0));
 		Assert.Contains("log in with read permissions: email", asked);
 		Assert.DoesNotContain("reauthorize with publish permissions", asked);
 
-		string answered = Log(() => Play.Frames(3));
+		string answered = Play.Log(() => Play.Frames(3));
 		Assert.Contains("publish_stream", SocialNetworking.Instance().FBGetCurrentPermissions());
 		Assert.Contains("post POST me/feed {description: I liked the game and got the Facebike!", answered);
 		Assert.True(SaveData.Instance().GetOwnsBike(2));
@@ -161,11 +144,11 @@ public class ServiceTests
 		social.FBLogin(new string[0]);
 		Play.Frames(1);
 		Assert.Equal(new List<object> { "email" }, social.FBGetCurrentPermissions());
-		Assert.DoesNotContain("[Facebook stand-in] post", Log(() => social.FBPostMessageToWall("hello")));
+		Assert.DoesNotContain("[Facebook stand-in] post", Play.Log(() => social.FBPostMessageToWall("hello")));
 
 		social.FBReauthorizeWithPublishPermissions(new string[] { "publish_stream" }, FacebookSessionDefaultAudience.Friends);
 		Play.Frames(1);
-		Assert.Contains("[Facebook stand-in] post message: hello", Log(() => social.FBPostMessageToWall("hello")));
+		Assert.Contains("[Facebook stand-in] post message: hello", Play.Log(() => social.FBPostMessageToWall("hello")));
 
 		social.FBLogout();
 		Assert.False(social.FBIsSessionValid());
@@ -196,12 +179,12 @@ public class ServiceTests
 	[Fact]
 	public void AnalyticsSessionRunsWithTheAppAndEventsCarryTheirParameters()
 	{
-		Assert.Contains("[Flurry] start session", Log(() => Play.Start("FrontEnd")));
+		Assert.Contains("[Flurry] start session", Play.Log(() => Play.Start("FrontEnd")));
 		Play.Tap("OBJ_ExtrasButton");
-		Assert.Contains("[Flurry] event: Clicked Game Services Button {Already Logged In=true}", Log(() => Play.Tap("OBJ_Extras/OBJ_GameServices")));
-		Assert.Contains("[Flurry] end session", Log(() => AppPause(true)));
-		Assert.Contains("[Flurry] start session", Log(() => AppPause(false)));
-		Assert.Contains("[Flurry] end session", Log(Application.Quit));
+		Assert.Contains("[Flurry] event: Clicked Game Services Button {Already Logged In=true}", Play.Log(() => Play.Tap("OBJ_Extras/OBJ_GameServices")));
+		Assert.Contains("[Flurry] end session", Play.Log(() => AppPause(true)));
+		Assert.Contains("[Flurry] start session", Play.Log(() => AppPause(false)));
+		Assert.Contains("[Flurry] end session", Play.Log(Application.Quit));
 	}
 
 	[Fact]
@@ -210,7 +193,7 @@ public class ServiceTests
 		Play.Start(OtherScenes.Analytics);
 		Vector3 centre = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 
-		string log = Log(() =>
+		string log = Play.Log(() =>
 		{
 			Input.SetMouse(centre, true);
 			Play.Frames(1);
@@ -288,14 +271,14 @@ public class ServiceTests
 		Play.Tap("OBJ_World1/OBJ_ButtonReciever");
 		TransitionManager fade = TransitionManager.Instance();
 
-		string log = Log(() => Play.Tap("OBJ_LevelButton1", 5));
+		string log = Play.Log(() => Play.Tap("OBJ_LevelButton1", 5));
 		Assert.True(fade.IsFading);
 		Assert.False(fade.FadeToScene("Credits", 0f, 1f, 1f));
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
-		log += Log(() => Play.Frames(30));
+		log += Play.Log(() => Play.Frames(30));
 		Assert.Equal("LVL_1-1", Application.loadedLevelName);
 		Assert.True(fade.IsFading);
-		log += Log(() => Play.Frames(30));
+		log += Play.Log(() => Play.Frames(30));
 		Assert.False(fade.IsFading);
 		Assert.True(fade.TextureCount > 0);
 		Assert.DoesNotContain("Exception", log);
@@ -303,7 +286,6 @@ public class ServiceTests
 		Play.Tap("OBJ_PauseButton", 15);
 		Play.Tap("OBJ_MenuExit/OBJ_ToMenu", 60);
 		Assert.Equal("LVL_1-1", fade.LastScene);
-		FrontEnd.NEXT_MODEL = FrontEnd.eStartingModel.MAIN;
 	}
 
 	// S7
