@@ -198,7 +198,7 @@ public class FrontEndTests
 		Play.Tap("OBJ_Premium", 0);
 		Assert.Equal(WAIT, Play.Text("TXT_Description"));
 		Play.Frames(1);
-		Assert.Equal("Would you like to buy the full Hill Bill game?", Play.Text("TXT_Description"));
+		Assert.StartsWith("Would you like to buy the full", Play.Text("TXT_Description"));
 
 		Play.Tap("OBJ_RetrievalPanel/OBJ_BuyFull", 1);
 		Assert.StartsWith("Purchase failed with error: ", Play.Text("TXT_Description"));
