@@ -310,12 +310,7 @@ public static class LevelScene
 
 	static GameObject Obj(string name, GameObject parent, string tag = null, string layer = null, bool active = true)
 	{
-		GameObject go = global::Build.Obj(name, parent, tag, layer != null ? LayerMask.NameToLayer(layer) : 0, active);
-		if (parent != null)
-		{
-			go.layer = layer != null ? LayerMask.NameToLayer(layer) : parent.layer;
-		}
-		return go;
+		return global::Build.Obj(name, parent, tag, layer != null ? LayerMask.NameToLayer(layer) : parent != null ? parent.layer : 0, active);
 	}
 
 	static UIPanel Panel(string name, GameObject parent, bool active)

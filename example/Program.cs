@@ -177,10 +177,7 @@ public static class Program
 				return true;
 			case "pause":
 				if (a.Length < 2 || (a[1] != "on" && a[1] != "off")) return false;
-				foreach (GameObject go in Engine.Objects.ToArray())
-				{
-					Engine.Send(go, "OnApplicationPause", a[1] == "on");
-				}
+				AppPause(a[1] == "on");
 				Console.WriteLine("app " + (a[1] == "on" ? "paused" : "resumed"));
 				return true;
 			case "quit":
@@ -188,6 +185,15 @@ public static class Program
 				return true;
 		}
 		return false;
+	}
+
+	// The app sent to the background or back, as the phone does.
+	public static void AppPause(bool paused)
+	{
+		foreach (GameObject go in Engine.Objects.ToArray())
+		{
+			Engine.Send(go, "OnApplicationPause", paused);
+		}
 	}
 
 	static void Frames(int n)

@@ -31,12 +31,6 @@ public class FrontEndTests
 		return Play.Find("OBJ_LevelButton" + level + "/OBJ_Blocker").collider.enabled;
 	}
 
-	static bool Shown(string panel)
-	{
-		UIPanel p = Play.Find(panel).GetComponent<UIPanel>();
-		return p.gameObject.activeInHierarchy && p.IsShown;
-	}
-
 	[Fact]
 	public void F1_MenuStartShowsPanelsRiderMusicAndOnlyWorldOneOpen()
 	{
@@ -44,7 +38,7 @@ public class FrontEndTests
 
 		Assert.DoesNotContain("Exception", log);
 		Assert.Equal(0, SaveData.Instance().SpangledBucks);
-		Assert.True(Shown("OBJ_MainPanel") && Shown("OBJ_LogoHill") && Shown("OBJ_LogoBill"));
+		Assert.True(Play.Shown("OBJ_MainPanel") && Play.Shown("OBJ_LogoHill") && Play.Shown("OBJ_LogoBill"));
 		Assert.True(Play.Find("FBX_FrontEndBill").animation.isPlaying);
 		Assert.True(Play.Find("_MusicObject").GetComponent<AudioSource>().isPlaying);
 		Assert.False(Locked(1));
@@ -78,7 +72,7 @@ public class FrontEndTests
 		Play.Tap("OBJ_Play");
 		Play.Tap("OBJ_World1/OBJ_ButtonReciever");
 
-		Assert.True(Shown("OBJ_LevelsPanel"));
+		Assert.True(Play.Shown("OBJ_LevelsPanel"));
 		Assert.Equal("Back Yard", Play.Text("OBJ_LevelsPanel/OBJ_LevelTitle"));
 		Assert.True(Play.Find("OBJ_LevelButton1/OBJ_Star2").renderer.enabled);
 		Assert.False(Play.Find("OBJ_LevelButton1/OBJ_Star3").renderer.enabled);
@@ -86,7 +80,7 @@ public class FrontEndTests
 		Assert.True(Blocked(3));
 
 		Play.Tap("OBJ_LevelsPanel/OBJ_Back");
-		Assert.True(Shown("OBJ_WorldsPanel"));
+		Assert.True(Play.Shown("OBJ_WorldsPanel"));
 		Play.Tap("OBJ_World1/OBJ_ButtonReciever");
 		Play.Tap("OBJ_LevelButton2", 60);
 		Assert.Equal("LVL_1-2", Application.loadedLevelName);
@@ -135,9 +129,9 @@ public class FrontEndTests
 
 		SaveData.Instance().SpangledBucks = 70;
 		Play.Tap("OBJ_DeleteSaveButton");
-		Assert.True(Shown("OBJ_DeleteSave"));
+		Assert.True(Play.Shown("OBJ_DeleteSave"));
 		Play.Tap("OBJ_DeleteSave/OBJ_Keep");
-		Assert.False(Shown("OBJ_DeleteSave"));
+		Assert.False(Play.Shown("OBJ_DeleteSave"));
 		Assert.Equal(70, SaveData.Instance().SpangledBucks);
 
 		Play.Tap("OBJ_DeleteSaveButton");
@@ -145,7 +139,7 @@ public class FrontEndTests
 		Assert.Equal(0, SaveData.Instance().SpangledBucks);
 		Assert.False(SaveData.Instance().LeftHanded);
 		Assert.Equal(1, SaveData.Instance().HasCompletedLevel(0, 10));
-		Assert.True(Shown("OBJ_MainPanel"));
+		Assert.True(Play.Shown("OBJ_MainPanel"));
 	}
 
 	[Fact]
@@ -156,7 +150,7 @@ public class FrontEndTests
 		Play.Tap("OBJ_Shop");
 		Play.Tap("OBJ_BikeShopObject02(Clone)/OBJ_ButtonTrigger");
 		Play.Tap("OBJ_StorePanel/OBJ_Buy");
-		Assert.True(Shown("OBJ_PanelBG"));
+		Assert.True(Play.Shown("OBJ_PanelBG"));
 
 		string log = Play.Log(delegate { Play.Tap("OBJ_PanelBG/OBJ_Accept"); });
 		Assert.True(FacebookAndroid.isSessionValid());
@@ -165,7 +159,7 @@ public class FrontEndTests
 		Assert.True(SaveData.Instance().GetOwnsBike(2));
 		Assert.Equal(2, SaveData.Instance().CurrBikeID);
 		Assert.Equal("NEW", Play.Text("OBJ_BikeShopObject02(Clone)/OBJ_MoneyText"));
-		Assert.False(Shown("OBJ_PanelBG"));
+		Assert.False(Play.Shown("OBJ_PanelBG"));
 
 		Play.Tap("OBJ_BikeShopObject03(Clone)/OBJ_ButtonTrigger");
 		log = Play.Log(delegate { Play.Tap("OBJ_StorePanel/OBJ_Buy"); });
@@ -180,7 +174,7 @@ public class FrontEndTests
 		Play.Tap("OBJ_ExtrasButton");
 		Play.Tap("OBJ_Extras/OBJ_Facebook");
 		Play.Tap("OBJ_PanelBG/OBJ_Deny");
-		Assert.False(Shown("OBJ_PanelBG"));
+		Assert.False(Play.Shown("OBJ_PanelBG"));
 		Play.Tap("OBJ_Shop");
 		Play.Tap("OBJ_BikeShopObject03(Clone)/OBJ_ButtonTrigger");
 		string log = Play.Log(delegate { Play.Tap("OBJ_StorePanel/OBJ_Buy"); });
@@ -248,12 +242,12 @@ public class FrontEndTests
 		try
 		{
 			Play.Tap("OBJ_ExtrasButton");
-			Assert.True(Shown("OBJ_Extras"));
+			Assert.True(Play.Shown("OBJ_Extras"));
 			Play.Tap("OBJ_Extras/OBJ_Twitter");
 			Assert.Equal("https://studio.example/twitter", url);
 			Assert.Contains("leaderboards", Play.Log(delegate { Play.Tap("OBJ_Extras/OBJ_GameServices"); }));
 			Play.Tap("OBJ_ExtrasButton");
-			Assert.False(Shown("OBJ_Extras"));
+			Assert.False(Play.Shown("OBJ_Extras"));
 
 			SaveData.Instance().SpangledBucks = 40;
 			Play.Tap("OBJ_Quit");
@@ -290,21 +284,19 @@ public class FrontEndTests
 	public void F8_FromALevelBackToMenuOrShopAndNextLevelAfterAWin()
 	{
 		Start();
-		Play.Tap("OBJ_Play");
-		Play.Tap("OBJ_World1/OBJ_ButtonReciever");
-		Play.Tap("OBJ_LevelButton1", 60);
+		Play.ToFirstLevel();
 		Play.Tap("OBJ_PauseButton", 15);
 		Play.Tap("OBJ_MenuExit/OBJ_ToShop", 60);
-		Assert.True(Shown("OBJ_StorePanel"));
+		Assert.True(Play.Shown("OBJ_StorePanel"));
 		Play.Tap("OBJ_StorePanel/OBJ_BackToMain", 20);
-		Assert.True(Shown("OBJ_LevelsPanel"));
+		Assert.True(Play.Shown("OBJ_LevelsPanel"));
 		Assert.Equal("ReturnToMain", Play.Find("OBJ_StorePanel/OBJ_BackToMain").GetComponent<UIButton>().methodToInvoke);
 
 		Play.Tap("OBJ_LevelButton1", 60);
 		Play.Tap("OBJ_PauseButton", 15);
 		Play.Tap("OBJ_MenuExit/OBJ_ToMenu", 60);
-		Assert.True(Shown("OBJ_LevelsPanel"));
-		Assert.False(Shown("OBJ_MainPanel"));
+		Assert.True(Play.Shown("OBJ_LevelsPanel"));
+		Assert.False(Play.Shown("OBJ_MainPanel"));
 
 		// A win of 1-10 (as LevelCompleter leaves it), then the shop: its back button leads to world 2's levels.
 		SaveData.Instance().CurrentLevel = 10;

@@ -12,9 +12,7 @@ public class LevelTests
 	static void EnterLevel()
 	{
 		Play.Start("FrontEnd");
-		Play.Tap("OBJ_Play");
-		Play.Tap("OBJ_World1/OBJ_ButtonReciever");
-		Play.Tap("OBJ_LevelButton1", 60);
+		Play.ToFirstLevel();
 	}
 
 	// Cutscene and glide skipped, tutorials read, start confirmed: the rider is on the track.
@@ -27,6 +25,12 @@ public class LevelTests
 	static void ToPlacement()
 	{
 		EnterLevel();
+		SkipToPlacement();
+	}
+
+	// Cutscene and glide skipped, the 1-1 tutorials read.
+	static void SkipToPlacement()
+	{
 		Play.Tap("OBJ_SkipCutscene", 20);
 		Play.Tap("OBJ_SkipButton", 15);
 		foreach (string t in new string[] { "OBJ_TutorialPlace", "OBJ_TutorialGo", "OBJ_TutorialTricks" })
@@ -75,20 +79,9 @@ public class LevelTests
 		return ((System.Collections.ICollection)Build.Get(SFXManager.Instance(), "m_AmbientObjects")).Count;
 	}
 
-	static bool Shown(string path)
-	{
-		GameObject go = Play.Find(path);
-		return go.activeInHierarchy && go.GetComponent<UIPanelBase>().IsShown;
-	}
-
 	static int SoundsPlaying()
 	{
-		int n = 0;
-		foreach (Transform t in Play.Find("_AudioObjects").transform)
-		{
-			n += t.GetComponent<AudioSource>().isPlaying ? 1 : 0;
-		}
-		return n;
+		return Playing().Count;
 	}
 
 	// Up the ramp, into the air, Can Can, onto the down ramp and to rest.
@@ -156,11 +149,11 @@ public class LevelTests
 		Play.Tap("OBJ_SkipButton", 15);
 
 		Assert.Equal(Rider.transform.position.x - 20f, cam.position.x, 2);
-		Assert.True(Shown("OBJ_ConfirmPlacement"));
-		Assert.True(Shown("OBJ_TutorialPlace/OBJ_TutorialPanel"));
+		Assert.True(Play.Shown("OBJ_ConfirmPlacement"));
+		Assert.True(Play.Shown("OBJ_TutorialPlace/OBJ_TutorialPanel"));
 		Assert.True(GameManager.Instance().IsPaused());
 		Play.Tap("OBJ_TutorialPlace/OBJ_TutorialPanel/OBJ_NextButton", 2);
-		Assert.True(Shown("OBJ_TutorialGo/OBJ_TutorialPanel"));
+		Assert.True(Play.Shown("OBJ_TutorialGo/OBJ_TutorialPanel"));
 		Play.Tap("OBJ_TutorialGo/OBJ_TutorialPanel/OBJ_NextButton", 2);
 		Play.Tap("OBJ_TutorialTricks/OBJ_TutorialPanel/OBJ_NextButton", 2);
 		Assert.False(GameManager.Instance().IsPaused());
@@ -228,7 +221,7 @@ public class LevelTests
 		Wheels(null);
 		Play.Frames(10);
 		Assert.Equal(PlayerController.ePlayerState.AIR, Rider.GetState());
-		Assert.False(Shown("OBJ_RRevMeter"));
+		Assert.False(Play.Shown("OBJ_RRevMeter"));
 		Assert.Contains("SFX_MotorcycleIdle", Playing());
 		Assert.True(Rider.transform.eulerAngles.x > 1f, "turns towards the air angle");
 
@@ -266,7 +259,7 @@ public class LevelTests
 		Play.Frames(40);
 		Assert.Equal(100, GameManager.Instance().GetScore());
 		Assert.Equal("Hand Stand", Play.Text("OBJ_Player/OBJ_FlyText"));
-		Assert.True(Shown("OBJ_Player/OBJ_FlyText"));
+		Assert.True(Play.Shown("OBJ_Player/OBJ_FlyText"));
 
 		// Touch on a phone: finger 1 swipes east then west in the air for Can Can.
 		Application.platform = RuntimePlatform.Android;
@@ -292,12 +285,7 @@ public class LevelTests
 	{
 		// Straight into the level: the menu has not unlocked the first tricks.
 		Play.Start("LVL_1-1");
-		Play.Tap("OBJ_SkipCutscene", 20);
-		Play.Tap("OBJ_SkipButton", 15);
-		foreach (string t in new string[] { "OBJ_TutorialPlace", "OBJ_TutorialGo", "OBJ_TutorialTricks" })
-		{
-			Play.Tap(t + "/OBJ_TutorialPanel/OBJ_NextButton", 2);
-		}
+		SkipToPlacement();
 		Play.Tap("OBJ_StartButton", 2);
 		Wheels("OBJ_Ground");
 		Swipe(600, 250, 600, 400, 600, 250);
@@ -321,12 +309,12 @@ public class LevelTests
 		Hit("SS_HillBillCrash", "OBJ_WaterEdge", -40f, -20f);
 		Assert.Equal(PlayerController.ePlayerState.GRINDING, Rider.GetState());
 		Assert.True(Play.Find("PTL_WaterSplash").GetComponent<ParticleSystem>().isPlaying);
-		Assert.False(Shown("OBJ_CrashedFAIL"));
+		Assert.False(Play.Shown("OBJ_CrashedFAIL"));
 
 		crash.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		Play.Frames(5);
 		Assert.Equal(PlayerController.ePlayerState.STOPPED, Rider.GetState());
-		Assert.True(Shown("OBJ_CrashedFAIL"));
+		Assert.True(Play.Shown("OBJ_CrashedFAIL"));
 		Assert.False(Play.Find("OBJ_LevelCompleter/OBJ_NextLevel").activeSelf);
 		Assert.False(FrontEnd.BeatLastLevel);
 	}
@@ -343,8 +331,8 @@ public class LevelTests
 		ToTrack();
 		Enter("OBJ_Player", "OBJ_TrickEnabler");
 		Enter("OBJ_Player", "OBJ_FallToDeath");
-		Assert.True(Shown("OBJ_CrashedFAIL"));
-		Assert.True(Shown("OBJ_EndButtons"));
+		Assert.True(Play.Shown("OBJ_CrashedFAIL"));
+		Assert.True(Play.Shown("OBJ_EndButtons"));
 	}
 
 	[Fact]
@@ -369,7 +357,7 @@ public class LevelTests
 
 		// Hand Stand 100 + Can Can 150 + landing 250 = 500, the first threshold of 1-1.
 		Assert.Equal(500, GameManager.Instance().GetScore());
-		Assert.True(Shown("OBJ_StarFill1"));
+		Assert.True(Play.Shown("OBJ_StarFill1"));
 		Assert.False(Play.Find("OBJ_StarFill2").activeSelf);
 		Assert.Equal("500", Play.Text("OBJ_ScoreValue"));
 		Assert.Equal(25, SaveData.Instance().SpangledBucks);
@@ -378,7 +366,7 @@ public class LevelTests
 		Assert.Equal(1, SaveData.Instance().HasCompletedLevel(1, 1));
 		Assert.Equal(500, PlayGameServices.SubmittedScores["LEADERBOARD_ID_WORLD_1"]);
 		Assert.True(Play.Find("OBJ_LevelCompleter/OBJ_NextLevel").activeSelf);
-		Assert.False(Shown("OBJ_CrashedFAIL"));
+		Assert.False(Play.Shown("OBJ_CrashedFAIL"));
 
 		Play.Tap("OBJ_LevelCompleter/OBJ_NextLevel", 60);
 		Assert.Equal("LVL_1-2", Application.loadedLevelName);
@@ -429,7 +417,7 @@ public class LevelTests
 		// Below the first threshold the landing is a fail.
 		LoadLevel(1, 1);
 		Win(100);
-		Assert.True(Shown("OBJ_CrashedFAIL"));
+		Assert.True(Play.Shown("OBJ_CrashedFAIL"));
 		Assert.Equal(1600, SaveData.Instance().GetScore(1, 1));
 	}
 
@@ -444,7 +432,7 @@ public class LevelTests
 		Assert.Contains("ACHIEVEMENT_ID_WORLD_2", PlayGameServices.UnlockedAchievements);
 
 		Play.Tap("OBJ_PurchaseGame", 5);
-		Assert.True(Shown("OBJ_RetrievalPanel"));
+		Assert.True(Play.Shown("OBJ_RetrievalPanel"));
 		Assert.Equal("You must buy Hill Bill to continue. Purchase Hill Bill?", Play.Text("OBJ_RetrievalPanel/TXT_Description"));
 		Play.Tap("OBJ_BuyFull", 5);
 		Assert.StartsWith("Purchase failed", Play.Text("OBJ_RetrievalPanel/TXT_Description"));
@@ -472,7 +460,7 @@ public class LevelTests
 		Assert.False(crowd.isPlaying);
 		Assert.True(Play.Find("OBJ_Box").GetComponent<Rigidbody>().isKinematic);
 		Assert.Equal(0f, Play.Find("OBJ_Seagull(Clone)").GetComponent<Animation>()["Fly"].speed);
-		Assert.True(Shown("OBJ_MenuExit"));
+		Assert.True(Play.Shown("OBJ_MenuExit"));
 
 		Play.Tap("OBJ_Resume", 1);
 		Assert.False(Body.isKinematic);
@@ -506,7 +494,7 @@ public class LevelTests
 		Play.Tap("OBJ_PauseButton", 5);
 		Play.Tap("OBJ_MenuExit/OBJ_ToShop", 60);
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
-		Assert.True(Shown("OBJ_StorePanel"));
+		Assert.True(Play.Shown("OBJ_StorePanel"));
 	}
 
 	[Fact]

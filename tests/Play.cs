@@ -70,6 +70,20 @@ public static class Play
 		return log.ToString();
 	}
 
+	// From the main menu into level 1-1, as a player gets there.
+	public static void ToFirstLevel()
+	{
+		Tap("OBJ_Play");
+		Tap("OBJ_World1/OBJ_ButtonReciever");
+		Tap("OBJ_LevelButton1", 60);
+	}
+
+	public static bool Shown(string panel)
+	{
+		GameObject go = Find(panel);
+		return go.activeInHierarchy && go.GetComponent<UIPanelBase>().IsShown;
+	}
+
 	public static string Text(string path)
 	{
 		return Find(path).GetComponent<SpriteText>().Text;

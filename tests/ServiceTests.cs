@@ -7,20 +7,9 @@ using Xunit;
 // Services S1-S7: save data, game services, social, analytics, expansion files, scene fades, data XML.
 public class ServiceTests
 {
-	// As the host's `pause on|off`: the app going to the background or back.
-	static void AppPause(bool paused)
-	{
-		foreach (GameObject go in Engine.Objects.ToArray())
-		{
-			Engine.Send(go, "OnApplicationPause", paused);
-		}
-	}
-
 	static void ToLevelAndBack()
 	{
-		Play.Tap("OBJ_Play");
-		Play.Tap("OBJ_World1/OBJ_ButtonReciever");
-		Play.Tap("OBJ_LevelButton1", 60);
+		Play.ToFirstLevel();
 		Assert.Equal("LVL_1-1", Application.loadedLevelName);
 		Play.Tap("OBJ_PauseButton", 15);
 		Play.Tap("OBJ_MenuExit/OBJ_ToMenu", 60);
@@ -53,9 +42,9 @@ public class ServiceTests
 		Play.Tap("OBJ_MuteMusic");
 		Assert.False(File.Exists(save));
 
-		AppPause(true);
+		Program.AppPause(true);
 		Assert.Contains("MutedMUS\t1", File.ReadAllText(save));
-		AppPause(false);
+		Program.AppPause(false);
 
 		Play.Tap("OBJ_OptionsPanel/OBJ_Back");
 		ToLevelAndBack();
@@ -68,7 +57,7 @@ public class ServiceTests
 		Play.Start("FrontEnd");
 		Play.Tap("OBJ_Options");
 		Play.Tap("OBJ_MuteSound");
-		AppPause(true);
+		Program.AppPause(true);
 		Play.Tap("OBJ_DeleteSaveButton");
 		Play.Tap("OBJ_DeleteSave/OBJ_Delete", 80);
 
@@ -182,8 +171,8 @@ public class ServiceTests
 		Assert.Contains("[Flurry] start session", Play.Log(() => Play.Start("FrontEnd")));
 		Play.Tap("OBJ_ExtrasButton");
 		Assert.Contains("[Flurry] event: Clicked Game Services Button {Already Logged In=true}", Play.Log(() => Play.Tap("OBJ_Extras/OBJ_GameServices")));
-		Assert.Contains("[Flurry] end session", Play.Log(() => AppPause(true)));
-		Assert.Contains("[Flurry] start session", Play.Log(() => AppPause(false)));
+		Assert.Contains("[Flurry] end session", Play.Log(() => Program.AppPause(true)));
+		Assert.Contains("[Flurry] start session", Play.Log(() => Program.AppPause(false)));
 		Assert.Contains("[Flurry] end session", Play.Log(Application.Quit));
 	}
 

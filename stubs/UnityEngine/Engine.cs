@@ -425,11 +425,7 @@ namespace UnityEngine
 				if (!c.m_Destroyed && c.m_GameObject.IsLive)
 					Enable(c);
 			}
-			foreach (Component c in s_Components.ToArray())
-			{
-				if (c is MonoBehaviour && c.m_Awoken && !c.m_Destroyed && c.m_GameObject.IsLive)
-					Call(c, "OnLevelWasLoaded", level);
-			}
+			SendToAll("OnLevelWasLoaded", level);
 		}
 
 		internal static void SendToAll(string message, object arg)
