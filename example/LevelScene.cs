@@ -174,7 +174,6 @@ public static class LevelScene
 		Button("OBJ_Reload", exit, gui, "ReloadLevel");
 		Button("OBJ_ToMenu", exit, gui, "BackToFrontEnd");
 		Button("OBJ_ToShop", exit, gui, "BackToShop");
-		Button("OBJ_NextLevel", exit, gui, "NextLevel");
 		Panel("OBJ_PauseMenuVignette", cam, false);
 
 		GameObject score = Obj("OBJ_ScoreArea", cam);

@@ -157,6 +157,11 @@ public class InAppBilling : MonoBehaviour
 
 	void OnPurchaseSucceeded( GooglePurchase purchase )
 	{
+		if ( purchase.productId == "full.game.purchase" )
+		{
+			SaveData.Instance().SetHasBoughtGame( true );
+		}
+
 		if ( m_BuyDelegate != null )
 		{
 			m_BuyDelegate( null, purchase );

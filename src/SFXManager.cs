@@ -138,6 +138,7 @@ public class SFXManager : MonoBehaviour
 		}
 
 		m_DialogSource.Stop();	// stop any dialog
+		m_IsPausedSFX = false;	// the stopped sounds are no longer paused
 
 		// Ambients are per level, so each level has to register its own again after loading.
 		m_AmbientObjects.Clear();	// clear out all registered ambients for the previous level, gets ready for new ambients

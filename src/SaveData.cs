@@ -89,7 +89,6 @@ public class SaveData : MonoBehaviour {
         if (pauseStatus == true)
         {
             FlurryAgent.Instance.onEndSession();
-            SendSavesToFile();
         }
         else
         {

@@ -185,9 +185,12 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F6_FullGameCheckOffersTheBuyAndTheBuyFails()
+	public void F6_FullGameBuyFailsUnpaidAndTheStoresSuccessOpensWorldsPastTwo()
 	{
 		Start();
+		SaveData.Instance().SetLevelCompletion(1, 10, 2);
+		SaveData.Instance().SetLevelCompletion(2, 10, 3);
+		Reload();
 		Play.Tap("OBJ_Play");
 		Play.Tap("OBJ_Premium", 0);
 		Assert.Equal(WAIT, Play.Text("TXT_Description"));
@@ -199,6 +202,16 @@ public class FrontEndTests
 		Play.Frames(80);
 		Assert.False(SaveData.Instance().HasBoughtGame());
 		Assert.True(Locked(3));
+
+		// The store's own success answer, played by the test.
+		Play.Tap("OBJ_Play");
+		Play.Tap("OBJ_Premium", 1);
+		Play.Tap("OBJ_RetrievalPanel/OBJ_BuyFull", 0);
+		GoogleIABManager.purchaseSucceededEvent(new GooglePurchase() { productId = "full.game.purchase", purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
+		Assert.StartsWith("You've now bought", Play.Text("TXT_Description"));
+		Play.Frames(80);
+		Assert.True(SaveData.Instance().HasBoughtGame());
+		Assert.False(Locked(3));
 	}
 
 	[Fact]

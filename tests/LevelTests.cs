@@ -492,24 +492,25 @@ public class LevelTests
 		Assert.Equal("LVL_1-1", Application.loadedLevelName);
 		Assert.Null(GameObject.Find("OBJ_Cutscene1-1(Clone)"));
 		Play.Tap("OBJ_PauseButton", 5);
+		Assert.True(SFXManager.Instance().IsPausedSFX(), "the pause after a reload pauses the sounds");
 		Play.Tap("OBJ_MenuExit/OBJ_ToShop", 60);
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
 		Assert.True(Play.Shown("OBJ_StorePanel"));
 	}
 
 	[Fact]
-	public void L8_NextLevelAfterTenGoesToTheNextWorldAndCreditsAfterTheLast()
+	public void L7_NextLevelAfterTenGoesToTheNextWorldAndCreditsAfterTheLast()
 	{
 		Play.Start("FrontEnd");
 		LoadLevel(1, 10);
-		Play.Tap("OBJ_PauseButton", 5);
-		Play.Tap("OBJ_MenuExit/OBJ_NextLevel", 60);
+		Win(5000);
+		Play.Tap("OBJ_LevelCompleter/OBJ_NextLevel", 60);
 		Assert.Equal("LVL_2-1", Application.loadedLevelName);
 		Assert.Equal(2, SaveData.Instance().CurrentWorld);
 
 		LoadLevel(6, 10);
-		Play.Tap("OBJ_PauseButton", 5);
-		Play.Tap("OBJ_MenuExit/OBJ_NextLevel", 60);
+		Win(5000);
+		Play.Tap("OBJ_LevelCompleter/OBJ_NextLevel", 60);
 		Assert.Equal("Credits", Application.loadedLevelName);
 	}
 

@@ -34,7 +34,7 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void SaveIsWrittenWhenTheAppIsPausedAndWhenALevelIsLeft()
+	public void SaveIsWrittenWhenALevelIsLeft()
 	{
 		Play.Start("FrontEnd");
 		string save = PreviewLabs.PlayerPrefs.FilePath;
@@ -42,12 +42,9 @@ public class ServiceTests
 		Play.Tap("OBJ_MuteMusic");
 		Assert.False(File.Exists(save));
 
-		Program.AppPause(true);
-		Assert.Contains("MutedMUS\t1", File.ReadAllText(save));
-		Program.AppPause(false);
-
 		Play.Tap("OBJ_OptionsPanel/OBJ_Back");
 		ToLevelAndBack();
+		Assert.Contains("MutedMUS\t1", File.ReadAllText(save));
 		Assert.Contains("CurrentLevel\t1", File.ReadAllText(save));
 	}
 
@@ -57,7 +54,7 @@ public class ServiceTests
 		Play.Start("FrontEnd");
 		Play.Tap("OBJ_Options");
 		Play.Tap("OBJ_MuteSound");
-		Program.AppPause(true);
+		PreviewLabs.PlayerPrefs.Flush();
 		Play.Tap("OBJ_DeleteSaveButton");
 		Play.Tap("OBJ_DeleteSave/OBJ_Delete", 80);
 
