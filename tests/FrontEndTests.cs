@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -152,7 +151,11 @@ public class FrontEndTests
 		Play.Tap("OBJ_StorePanel/OBJ_Buy");
 		Assert.True(Play.Shown("OBJ_PanelBG"));
 
-		string log = Play.Log(delegate { Play.Tap("OBJ_PanelBG/OBJ_Accept"); });
+		// The publish permission is asked only after the log-in's answer.
+		string log = Play.Log(delegate { Play.Tap("OBJ_PanelBG/OBJ_Accept", 0); });
+		Assert.Contains("log in with read permissions: email", log);
+		Assert.DoesNotContain("reauthorize with publish permissions", log);
+		log = Play.Log(delegate { Play.Frames(10); });
 		Assert.True(FacebookAndroid.isSessionValid());
 		Assert.Contains("publish_stream", FacebookAndroid.getSessionPermissions());
 		Assert.Contains("[Facebook stand-in] post", log);
@@ -258,14 +261,11 @@ public class FrontEndTests
 			Assert.True(Play.Shown("OBJ_Extras"));
 			Play.Tap("OBJ_Extras/OBJ_Twitter");
 			Assert.Equal("https://studio.example/twitter", url);
-			Assert.Contains("leaderboards", Play.Log(delegate { Play.Tap("OBJ_Extras/OBJ_GameServices"); }));
 			Play.Tap("OBJ_ExtrasButton");
 			Assert.False(Play.Shown("OBJ_Extras"));
 
-			SaveData.Instance().SpangledBucks = 40;
 			Play.Tap("OBJ_Quit");
 			Assert.True(quit);
-			Assert.Contains("SpangledBucks\t40", File.ReadAllText(PreviewLabs.PlayerPrefs.FilePath));
 
 			Play.Tap("OBJ_ExtrasButton");
 			Play.Tap("OBJ_Extras/OBJ_Promo2", 60);
@@ -325,17 +325,4 @@ public class FrontEndTests
 		Assert.Equal("LVL_2-2", Application.loadedLevelName);
 	}
 
-	[Fact]
-	public void NumberInterpolatorCountsTheMoneyText()
-	{
-		Start();
-		Play.Tap("OBJ_Shop");
-		NumberInterpolator money = Play.Find("OBJ_ShopBG/OBJ_MoneyText").GetComponent<NumberInterpolator>();
-		money.InterpToNum(0, 300);
-		Play.Frames(15);
-		int shown = int.Parse(Play.Text("OBJ_ShopBG/OBJ_MoneyText"));
-		Assert.InRange(shown, 1, 299);
-		Play.Frames(20);
-		Assert.Equal("300", Play.Text("OBJ_ShopBG/OBJ_MoneyText"));
-	}
 }

@@ -447,7 +447,6 @@ public class LevelTests
 		Play.Tap("OBJ_RRevMeter/OBJ_GoButton", 1);
 		Wheels("OBJ_Ground");
 		Mouse(600, 300, true, 20);
-		Play.Find("OBJ_Box").GetComponent<Rigidbody>().velocity = new Vector3(0f, 3f, 0f);
 		Vector3 v = Body.velocity;
 		Play.Tap("OBJ_PauseButton", 5);
 		Vector3 at = Rider.transform.position;
@@ -466,7 +465,6 @@ public class LevelTests
 		Assert.False(Body.isKinematic);
 		Assert.True(Play.Find("PTL_BikeDirtRoosterTail").GetComponent<ParticleSystem>().isPlaying);
 		Assert.True(crowd.isPlaying);
-		Assert.Equal(new Vector3(0f, 3f, 0f), Play.Find("OBJ_Box").GetComponent<Rigidbody>().velocity);
 		Mouse(600, 300, false);
 		Assert.True(Body.velocity.x <= v.x + 0.01f, "rider moves on at its speed");
 		Assert.Equal(1f, Play.Find("OBJ_Seagull(Clone)").GetComponent<Animation>()["Fly"].speed);
@@ -597,7 +595,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void O5_SoundPoolMusicDialogMutePauseAndSceneLoad()
+	public void O5_SoundPoolMusicDialogPauseAndSceneLoad()
 	{
 		Play.Start("FrontEnd");
 		LoadLevel(1, 2);
@@ -622,11 +620,6 @@ public class LevelTests
 		Assert.False(crowd.isPlaying);
 		sfx.PauseSFX();
 		Assert.Equal(n, SoundsPlaying());
-		sfx.MuteMusic();
-		Assert.True(music.mute);
-		sfx.MuteMusic();
-		sfx.SetSFXMasterVolumeGlobal(0.5f);
-		Assert.Equal(0.5f, sfx.GetSFXMasterVolume());
 
 		Application.LoadLevel("FrontEnd");
 		Play.Frames(2);

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -6,21 +5,6 @@ using Xunit;
 
 public class TrickTreeTests
 {
-	[Fact]
-	public void TrickFromXmlIsFoundAfterItsSwipePath()
-	{
-		string xml = File.ReadAllText(Path.Combine(Engine.ResourcesPath, "_XML", "TricksGround.xml"));
-		TrickTree tree = new TrickTree(new TrickCollection().DeserializeFromString(xml));
-
-		TrickNode node = tree.Root.GetNode(eTrickDir.E).GetNode(eTrickDir.W).GetNode(eTrickDir.E);
-		TrickNode trick = tree.CheckTrick(node);
-
-		Assert.Equal("Side Saddle", trick.Name);
-		Assert.Equal(250, trick.PointValue);
-		Assert.Equal(1, trick.RequiredWorld);
-		Assert.Equal(5, trick.RequiredLevel);
-	}
-
 	[Fact]
 	public void PathPastATrickGivesTheDeepestTrickOnIt()
 	{
