@@ -1,5 +1,5 @@
 // Stand-in for the game engine's player loop (UnityEngine): what the console host and the tests drive.
-// Frames, messages by name, coroutines, deferred destroys, scene loads, prefabs, physics events from the host.
+// Frames, messages by name, coroutines, scene loads, prefabs, physics events from the host.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,7 +21,6 @@ namespace UnityEngine
 		private static readonly List<Component> s_Components = new List<Component>();
 		private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
 		private static readonly List<Action> s_Later = new List<Action>();
-		private static readonly List<Object> s_DestroyQueue = new List<Object>();
 		private static readonly List<string> s_LevelNames = new List<string>();
 		private static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
 		private static List<Component> s_Pending;
@@ -65,9 +64,7 @@ namespace UnityEngine
 					if (IsRunning(c, false) && c.m_Awoken && !c.m_Started)
 					{
 						c.m_Started = true;
-						IEnumerator routine = Call(c, "Start", null) as IEnumerator;
-						if (routine != null)
-							StartCoroutine((MonoBehaviour)c, routine, null);
+						Call(c, "Start", null);
 					}
 				}
 				Phase("FixedUpdate");
@@ -86,7 +83,6 @@ namespace UnityEngine
 					if (c is MonoBehaviour && c.m_Awoken && !c.m_Destroyed && ((Behaviour)c).m_Enabled && c.m_GameObject.IsLive)
 						Call(c, "OnGUI", null);
 				}
-				FlushDestroys();
 			}
 			finally
 			{
@@ -129,7 +125,7 @@ namespace UnityEngine
 			foreach (Component c in go.m_Components)
 			{
 				if (c is MonoBehaviour)
-					StopCoroutines((MonoBehaviour)c, null, null);
+					StopCoroutines((MonoBehaviour)c);
 			}
 			foreach (Transform child in go.m_Transform.m_Children)
 				MarkPrefab(child.m_GameObject);
@@ -146,7 +142,6 @@ namespace UnityEngine
 			s_Components.Clear();
 			s_Coroutines.Clear();
 			s_Later.Clear();
-			s_DestroyQueue.Clear();
 			s_Prefabs.Clear();
 			s_LevelNames.Clear();
 			s_Pending = null;
@@ -266,7 +261,7 @@ namespace UnityEngine
 				{
 					Disable(c);
 					if (c is MonoBehaviour)
-						StopCoroutines((MonoBehaviour)c, null, null);
+						StopCoroutines((MonoBehaviour)c);
 				}
 			}
 			foreach (Transform child in go.m_Transform.m_Children.ToArray())
@@ -284,24 +279,6 @@ namespace UnityEngine
 				Enable(b);
 			else
 				Disable(b);
-		}
-
-		internal static void QueueDestroy(Object obj)
-		{
-			if (!s_DestroyQueue.Contains(obj))
-				s_DestroyQueue.Add(obj);
-		}
-
-		private static void FlushDestroys()
-		{
-			while (s_DestroyQueue.Count > 0)
-			{
-				Object[] queue = s_DestroyQueue.ToArray();
-				s_DestroyQueue.Clear();
-				foreach (Object o in queue)
-					DestroyNow(o);
-			}
-			Compact();
 		}
 
 		private static void Compact()
@@ -340,19 +317,7 @@ namespace UnityEngine
 					g.m_Destroyed = true;
 				}
 				go.m_Transform.SetParentRaw(null);
-				return;
 			}
-			Component comp = obj as Component;
-			if ((object)comp == null || comp is Transform)
-			{
-				obj.m_Destroyed = true;
-				return;
-			}
-			Disable(comp);
-			if (comp is MonoBehaviour && comp.m_Awoken)
-				Call(comp, "OnDestroy", null);
-			Kill(comp);
-			comp.m_GameObject.m_Components.Remove(comp);
 		}
 
 		private static void Kill(Component c)
@@ -488,7 +453,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (!owner.m_GameObject.IsLive)
 			{
@@ -497,8 +462,6 @@ namespace UnityEngine
 			}
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
-			co.m_Name = name;
-			co.m_Root = routine;
 			co.m_Stack.Push(routine);
 			s_Coroutines.Add(co);
 			co.m_LastFrame = Time.frameCount;
@@ -506,11 +469,11 @@ namespace UnityEngine
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, string name, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_Coroutines)
 			{
-				if (co.m_Owner == owner && (name == null || co.m_Name == name) && (routine == null || co.m_Root == routine))
+				if (co.m_Owner == owner)
 					co.m_Done = true;
 			}
 		}
@@ -544,11 +507,6 @@ namespace UnityEngine
 					continue;
 				}
 				object y = top.Current;
-				if (y is IEnumerator)
-				{
-					co.m_Stack.Push((IEnumerator)y);
-					continue;
-				}
 				co.m_Wait = y;
 				if (y is WaitForSeconds)
 					co.m_ResumeAt = Time.time + ((WaitForSeconds)y).m_Seconds;
@@ -561,10 +519,6 @@ namespace UnityEngine
 			object w = co.m_Wait;
 			if (w is WaitForSeconds)
 				return Time.time >= co.m_ResumeAt - 1e-5f;
-			if (w is Coroutine)
-				return ((Coroutine)w).m_Done;
-			if (w is AsyncOperation)
-				return ((AsyncOperation)w).isDone;
 			if (w is WWW)
 				return ((WWW)w).isDone;
 			return true;

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's Object (UnityEngine): names, deferred Destroy, Instantiate (reflection copy), null-equality once destroyed.
+// Stand-in for the game engine's Object (UnityEngine): names, Instantiate (reflection copy), null-equality once destroyed.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,13 +30,6 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object ? this == (Object)other : (other == null && this == null); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
-
-		// Destroyed at the end of the current frame (OnDisable, then OnDestroy).
-		public static void Destroy(Object obj)
-		{
-			if (obj)
-				Engine.QueueDestroy(obj);
-		}
 
 		public static void DontDestroyOnLoad(Object target)
 		{
