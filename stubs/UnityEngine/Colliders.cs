@@ -9,21 +9,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 
-		/// <summary>The Rigidbody on this object or the nearest parent, or null.</summary>
-		public Rigidbody attachedRigidbody
-		{
-			get
-			{
-				for(Transform t = transform; t != null; t = t.parent)
-				{
-					Rigidbody body = t.GetComponent<Rigidbody>();
-					if(body != null)
-						return body;
-				}
-				return null;
-			}
-		}
-
 		/// <summary>
 		/// Ray against the axis-aligned box at the transform's position, scaled by lossyScale (BoxCollider: its
 		/// center and size, otherwise a unit box). A ray starting inside the box does not hit it.
@@ -122,10 +107,7 @@ namespace UnityEngine
 			m_RelativeVelocity = relativeVelocity;
 		}
 
-		public Collider collider { get { return m_Collider; } }
 		public GameObject gameObject { get { return m_Collider != null ? m_Collider.gameObject : null; } }
-		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
 		public Vector3 relativeVelocity { get { return m_RelativeVelocity; } }
 	}
 }

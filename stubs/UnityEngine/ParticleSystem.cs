@@ -16,7 +16,6 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return m_Playing && !m_Paused; } }
 		public bool isPaused { get { return m_Paused; } }
-		public bool isStopped { get { return !m_Playing; } }
 
 		/// <summary>Continues a paused system, starts a stopped one from time 0; a playing one goes on.</summary>
 		public void Play(bool withChildren = true)
@@ -46,11 +45,6 @@ namespace UnityEngine
 				p.m_Playing = false;
 				p.m_Paused = false;
 			});
-		}
-
-		/// <summary>No particles are kept, so there is nothing to remove.</summary>
-		public void Clear(bool withChildren = true)
-		{
 		}
 
 		public bool IsAlive(bool withChildren = true)

@@ -35,18 +35,12 @@ namespace UnityEngine
 			return (byte[])m_FileBytes.Clone();
 		}
 
-		/// <summary>Resources.Load of an image file: its name, and its size from a PNG header (1x1 otherwise).</summary>
+		/// <summary>Resources.Load of an image file: its name and its file's bytes.</summary>
 		internal static Texture2D LoadFile(string path)
 		{
 			Texture2D tex = new Texture2D();
 			tex.name = Path.GetFileNameWithoutExtension(path);
 			tex.m_FileBytes = File.ReadAllBytes(path);
-			byte[] b = tex.m_FileBytes;
-			if(b.Length >= 24 && b[0] == 0x89 && b[1] == (byte)'P' && b[2] == (byte)'N' && b[3] == (byte)'G')
-			{
-				tex.width = (b[16] << 24) | (b[17] << 16) | (b[18] << 8) | b[19];
-				tex.height = (b[20] << 24) | (b[21] << 16) | (b[22] << 8) | b[23];
-			}
 			return tex;
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's Screen and SystemInfo (UnityEngine): a 960x640 screen the host may resize.
+// Stand-in for the game engine's Screen and SystemInfo (UnityEngine): a 960x640 screen.
 namespace UnityEngine
 {
 	public static class Screen
@@ -9,19 +9,11 @@ namespace UnityEngine
 		public static int width
 		{
 			get { return s_Width; }
-			set { s_Width = value; }
 		}
 
 		public static int height
 		{
 			get { return s_Height; }
-			set { s_Height = value; }
-		}
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			s_Width = width;
-			s_Height = height;
 		}
 	}
 
