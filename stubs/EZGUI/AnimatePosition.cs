@@ -9,18 +9,18 @@ public class AnimatePosition : EZAnimation
 	private Vector3 m_Start;
 	private Vector3 m_End;
 
-	// To: to dest; By: by dest; FromTo: from vec to vec2.
-	internal AnimatePosition(Transform subject, ANIM_MODE mode, Vector3 vec, Vector3 vec2, Interpolator interp, float duration, float delay, CompletionDelegate startDel, CompletionDelegate endDel)
+	// To: to dest; FromTo: from vec to vec2.
+	internal AnimatePosition(Transform subject, ANIM_MODE mode, Vector3 vec, Vector3 vec2, Interpolator interp, float duration, float delay)
 	{
 		m_Subject = subject;
 		m_Vec = vec;
 		m_Vec2 = vec2;
-		Setup(mode, interp, duration, delay, startDel, endDel);
+		Setup(mode, interp, duration, delay);
 	}
 
 	public static AnimatePosition Do(GameObject sub, ANIM_MODE mode, Vector3 dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate del)
 	{
-		AnimatePosition anim = new AnimatePosition(sub.transform, mode, dest, dest, interp, dur, delay, startDel, del);
+		AnimatePosition anim = new AnimatePosition(sub.transform, mode, dest, dest, interp, dur, delay);
 		EZAnimator.Run(anim.Step);
 		return anim;
 	}
@@ -36,10 +36,6 @@ public class AnimatePosition : EZAnimation
 		if (m_Mode == ANIM_MODE.To)
 		{
 			m_End = m_Vec;
-		}
-		else if (m_Mode == ANIM_MODE.By)
-		{
-			m_End = m_Start + m_Vec;
 		}
 		else
 		{

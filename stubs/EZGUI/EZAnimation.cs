@@ -6,7 +6,6 @@ public abstract class EZAnimation
 	public enum ANIM_MODE
 	{
 		To,
-		By,
 		FromTo
 	}
 
@@ -31,8 +30,6 @@ public abstract class EZAnimation
 	private float m_Delay;
 	private float m_Elapsed;
 	private bool m_Begun;
-	private CompletionDelegate m_StartDelegate;
-	private CompletionDelegate m_EndDelegate;
 
 	public static Interpolator GetInterpolator(EASING_TYPE type)
 	{
@@ -44,14 +41,12 @@ public abstract class EZAnimation
 		return start + delta * time / duration;
 	}
 
-	protected void Setup(ANIM_MODE mode, Interpolator interp, float duration, float delay, CompletionDelegate startDel, CompletionDelegate endDel)
+	protected void Setup(ANIM_MODE mode, Interpolator interp, float duration, float delay)
 	{
 		m_Mode = mode;
 		m_Interpolator = interp != null ? interp : Linear;
 		m_Duration = duration;
 		m_Delay = delay;
-		m_StartDelegate = startDel;
-		m_EndDelegate = endDel;
 	}
 
 	// True once the animated object is destroyed: the animation then stops untouched.
@@ -81,10 +76,6 @@ public abstract class EZAnimation
 		{
 			m_Begun = true;
 			Begin();
-			if (m_StartDelegate != null)
-			{
-				m_StartDelegate(this);
-			}
 		}
 
 		float time = m_Elapsed - m_Delay;
@@ -95,10 +86,6 @@ public abstract class EZAnimation
 		}
 
 		Apply(1f);
-		if (m_EndDelegate != null)
-		{
-			m_EndDelegate(this);
-		}
 		return false;
 	}
 

@@ -60,11 +60,11 @@ public class EZTransition
 			AnimParams p = animParams[i];
 			if (animationTypes[i] == EZAnimation.ANIM_TYPE.Translate)
 			{
-				m_Anims.Add(new AnimatePosition(panel.transform, p.mode, p.vec, p.vec2, null, p.duration, p.delay, null, null));
+				m_Anims.Add(new AnimatePosition(panel.transform, p.mode, p.vec, p.vec2, null, p.duration, p.delay));
 			}
 			else if (panel.renderer != null)
 			{
-				m_Anims.Add(new FadeMaterial(panel.renderer.material, p.mode, p.color, p.color2, null, p.duration, p.delay, null, null));
+				m_Anims.Add(new FadeMaterial(panel.renderer.material, p.mode, p.color, p.color2, null, p.duration, p.delay));
 			}
 		}
 		int run = ++m_Run;

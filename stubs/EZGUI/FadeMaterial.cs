@@ -9,18 +9,18 @@ public class FadeMaterial : EZAnimation
 	private Color m_Start;
 	private Color m_End;
 
-	// To: to dest; By: by dest; FromTo: from color to color2.
-	internal FadeMaterial(Material subject, ANIM_MODE mode, Color color, Color color2, Interpolator interp, float duration, float delay, CompletionDelegate startDel, CompletionDelegate endDel)
+	// To: to dest; FromTo: from color to color2.
+	internal FadeMaterial(Material subject, ANIM_MODE mode, Color color, Color color2, Interpolator interp, float duration, float delay)
 	{
 		m_Subject = subject;
 		m_Color = color;
 		m_Color2 = color2;
-		Setup(mode, interp, duration, delay, startDel, endDel);
+		Setup(mode, interp, duration, delay);
 	}
 
 	public static FadeMaterial Do(Material sub, ANIM_MODE mode, Color dest, Interpolator interp, float dur, float delay, CompletionDelegate startDel, CompletionDelegate del)
 	{
-		FadeMaterial anim = new FadeMaterial(sub, mode, dest, dest, interp, dur, delay, startDel, del);
+		FadeMaterial anim = new FadeMaterial(sub, mode, dest, dest, interp, dur, delay);
 		EZAnimator.Run(anim.Step);
 		return anim;
 	}
@@ -36,10 +36,6 @@ public class FadeMaterial : EZAnimation
 		if (m_Mode == ANIM_MODE.To)
 		{
 			m_End = m_Color;
-		}
-		else if (m_Mode == ANIM_MODE.By)
-		{
-			m_End = m_Start + m_Color;
 		}
 		else
 		{

@@ -5,7 +5,6 @@ public class UIButton : SpriteRoot, IUIObject
 {
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = string.Empty;
-	public bool controlIsEnabled = true;
 
 	private EZValueChangedDelegate m_ChangeDelegate;
 
@@ -17,11 +16,11 @@ public class UIButton : SpriteRoot, IUIObject
 	}
 
 	// Stand-in only, for the host: a tap released on the button. Runs the value-changed delegates,
-	// then sends methodToInvoke to scriptWithMethodToInvoke's object. False (nothing done) while the
-	// control is disabled or its object is inactive.
+	// then sends methodToInvoke to scriptWithMethodToInvoke's object. False (nothing done) while its
+	// object is inactive.
 	public bool Tap()
 	{
-		if (!controlIsEnabled || !gameObject.activeInHierarchy)
+		if (!gameObject.activeInHierarchy)
 		{
 			return false;
 		}

@@ -15,16 +15,12 @@ public class GooglePurchase
 	}
 
 	public string productId;
-	public string orderId;
 	public GooglePurchaseState purchaseState;
 }
 
 public class GoogleSkuInfo
 {
 	public string productId;
-	public string title;
-	public string description;
-	public string price;
 }
 
 public static class GoogleIABManager
@@ -60,9 +56,9 @@ public static class GoogleIAB
 		List<GoogleSkuInfo> infos = new List<GoogleSkuInfo>();
 		foreach (string sku in skus)
 		{
-			infos.Add(new GoogleSkuInfo() { productId = sku, title = sku, description = sku, price = "" });
+			infos.Add(new GoogleSkuInfo() { productId = sku });
 			if (m_Purchased.Contains(sku))
-				purchases.Add(new GooglePurchase() { productId = sku, orderId = "test-order-" + sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
+				purchases.Add(new GooglePurchase() { productId = sku, purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
 		}
 		Engine.Later(() =>
 		{
