@@ -33,14 +33,7 @@ public class AnimatePosition : EZAnimation
 	protected override void Begin()
 	{
 		m_Start = m_Mode == ANIM_MODE.FromTo ? m_Vec : m_Subject.localPosition;
-		if (m_Mode == ANIM_MODE.To)
-		{
-			m_End = m_Vec;
-		}
-		else
-		{
-			m_End = m_Vec2;
-		}
+		m_End = m_Mode == ANIM_MODE.To ? m_Vec : m_Vec2;
 	}
 
 	protected override void Apply(float t)

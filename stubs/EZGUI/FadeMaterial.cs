@@ -33,14 +33,7 @@ public class FadeMaterial : EZAnimation
 	protected override void Begin()
 	{
 		m_Start = m_Mode == ANIM_MODE.FromTo ? m_Color : m_Subject.color;
-		if (m_Mode == ANIM_MODE.To)
-		{
-			m_End = m_Color;
-		}
-		else
-		{
-			m_End = m_Color2;
-		}
+		m_End = m_Mode == ANIM_MODE.To ? m_Color : m_Color2;
 	}
 
 	protected override void Apply(float t)

@@ -1,6 +1,5 @@
 // Stand-in for the game engine's Component, Behaviour and MonoBehaviour (UnityEngine): coroutines.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -84,7 +83,7 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_Owner;
-		internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
+		internal IEnumerator m_Routine;
 		internal object m_Wait;
 		internal float m_ResumeAt;
 		internal int m_LastFrame;

@@ -462,7 +462,7 @@ namespace UnityEngine
 			}
 			Coroutine co = new Coroutine();
 			co.m_Owner = owner;
-			co.m_Stack.Push(routine);
+			co.m_Routine = routine;
 			s_Coroutines.Add(co);
 			co.m_LastFrame = Time.frameCount;
 			Step(co);
@@ -480,38 +480,28 @@ namespace UnityEngine
 
 		private static void Step(Coroutine co)
 		{
-			while (!co.m_Done)
+			bool moved;
+			try
 			{
-				if (co.m_Stack.Count == 0)
-				{
-					co.m_Done = true;
-					return;
-				}
-				IEnumerator top = co.m_Stack.Peek();
-				bool moved;
-				try
-				{
-					moved = top.MoveNext();
-				}
-				catch (Exception e)
-				{
-					Debug.LogError("Exception in coroutine of " + co.m_Owner.GetType().Name + ": " + e);
-					co.m_Done = true;
-					return;
-				}
-				if (co.m_Done)
-					return;
-				if (!moved)
-				{
-					co.m_Stack.Pop();
-					continue;
-				}
-				object y = top.Current;
-				co.m_Wait = y;
-				if (y is WaitForSeconds)
-					co.m_ResumeAt = Time.time + ((WaitForSeconds)y).m_Seconds;
+				moved = co.m_Routine.MoveNext();
+			}
+			catch (Exception e)
+			{
+				Debug.LogError("Exception in coroutine of " + co.m_Owner.GetType().Name + ": " + e);
+				co.m_Done = true;
 				return;
 			}
+			if (co.m_Done)
+				return;
+			if (!moved)
+			{
+				co.m_Done = true;
+				return;
+			}
+			object y = co.m_Routine.Current;
+			co.m_Wait = y;
+			if (y is WaitForSeconds)
+				co.m_ResumeAt = Time.time + ((WaitForSeconds)y).m_Seconds;
 		}
 
 		private static bool Ready(Coroutine co)
