@@ -113,7 +113,9 @@ public class CameraController : MonoBehaviour {
 
         foreach (TutorialObject t in mTutorials)
         {
-            t.AddNextTutorialDelegate(new TutorialObject.NextTutorialDelegate(NextTutorial));
+            // An empty slot ends the tutorial sequence early and has nothing to hook up.
+            if (t != null)
+                t.AddNextTutorialDelegate(new TutorialObject.NextTutorialDelegate(NextTutorial));
         }
         // Static field, so it is cleared here; otherwise a level could start in follow mode left
         // over from the previous one.
@@ -173,6 +175,8 @@ public class CameraController : MonoBehaviour {
     {
         rtB.DiscardContents();
         rtF.DiscardContents();
+        rtB.Release();
+        rtF.Release();
     }
 	
 	// Update is called once per frame

@@ -17,6 +17,7 @@ public class DownloadObbExample : MonoBehaviour
     public UIButton m_Confirm;
     public UIButton m_Deny;
     private bool downloadStarted = false;
+    private bool downloadRequested = false;
 
 	/// <summary>
 	/// Keeps an internal log text as well as printing; nothing here displays logtxt.
@@ -111,8 +112,8 @@ public class DownloadObbExample : MonoBehaviour
             }
 
             // Still missing: re-shows the prompt each frame until the player picks Confirm or
-            // Deny.
-            if (mainPath == null)
+            // Deny; after Confirm the wait message stays.
+            if (mainPath == null && !downloadRequested)
             {
                 PublicLog("Hill Bill requires a download of around 82MB of game content. It's recommanded to use a WIFI connexion.", true);
 
@@ -144,9 +145,10 @@ public class DownloadObbExample : MonoBehaviour
 			// Version 0 is the cache version passed to LoadFromCacheOrDownload.
 			WWW www = WWW.LoadFromCacheOrDownload(uri, 0);
 			yield return www;
-			// On error downloadStarted stays true, so a later loadLevel call from Confirm will not
-			// load again.
+			// On error downloadStarted is cleared and the checkmark retries through AttemptDownload.
 			if(www.error!=null){
+                downloadStarted = false;
+                m_Confirm.methodToInvoke = "AttemptDownload";
                 PublicLog("Download returned www error: " + www.error + ". Go to https://www.studio.example/support to contact support or hit the checkmark to retry.", true);
                 m_Deny.gameObject.SetActive(true);
                 m_Confirm.gameObject.SetActive(true);
@@ -172,6 +174,7 @@ public class DownloadObbExample : MonoBehaviour
 
     void AttemptDownload()
     {
+        downloadRequested = true;
         PublicLog("Please Wait...", true);
         m_Confirm.gameObject.SetActive(false);
         m_Deny.gameObject.SetActive(false);

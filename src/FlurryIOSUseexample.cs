@@ -42,8 +42,8 @@ public class FlurryIOSUseexample : MonoBehaviour
 	  //simple timed event report
        FlurryManager.logEvent("helloWorldEventTimed", true);
 	 
-	  // event with params event
-       FlurryManager.logEventWihParams("MyParamsEvent","who", "me",   "why","test");
+	  // timed event with params event
+       FlurryManager.logTimedEventWihParams("MyParamsEvent","who", "me",   "why","test");
       
 	  // timed event with params end
        FlurryManager.endTimedEvent("MyParamsEvent");

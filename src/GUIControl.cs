@@ -180,12 +180,13 @@ public class GUIControl : MonoBehaviour
 		m_NextArrow = m_TrickList.transform.parent.FindChild( "RightTrick" ).gameObject;
 		
 		// This runs before m_CurrentTrick is set to 1, so it tests index 0. The previous arrow is
-		// always hidden. The next arrow hides only when the list holds just the wheelie.
+		// always hidden. The next arrow hides when browsing starts on the last entry, or the list
+		// holds just the wheelie.
 		if ( m_CurrentTrick == 0 )
 		{
 			m_PrevArrow.SetActive( false );
 		}
-		if ( m_CurrentTrick == m_TrickList.Count - 1 )
+		if ( m_TrickList.Count <= 2 )
 		{
 			m_NextArrow.SetActive( false );
 		}

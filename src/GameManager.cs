@@ -135,7 +135,7 @@ public class GameManager : MonoBehaviour
 
     public int GetCurrentLevel()
     {
-		return mCurrentLevel;
+		return SaveData.Instance().CurrentLevel;
     }
 
     public void AddScore( int a )

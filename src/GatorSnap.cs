@@ -39,7 +39,7 @@ public class GatorSnap : MonoBehaviour {
 		{
 			// The looped time getting smaller means the clip has just wrapped, so the sound plays
 			// again in step with each bite.
-			if(oldAnimTime >= animation[m_AnimationID].time % animation[m_AnimationID].length)
+			if(oldAnimTime > animation[m_AnimationID].time % animation[m_AnimationID].length)
 			{
 				SFXManager.Instance().PlaySFX(m_SoundID ,transform.position, m_BaseSoundDelay, false, m_MinDistance, m_MaxDistance, 0, m_VolumeBias);
 				animation.Play(m_AnimationID);

@@ -77,6 +77,8 @@ public class ParticleRecycler : MonoBehaviour
 	/// </summary>
 	void Update()
 	{
+		ReplaceDestroyedEmitters();
+
 		//Map game states to particle states
 		   	   
 		//If the game is paused
@@ -120,6 +122,8 @@ public class ParticleRecycler : MonoBehaviour
 	/* Basic particle emission with no rotation markers or minigame info */
 	public void EmitParticle(Vector3 pos, Transform parent, bool children)
 	{
+		ReplaceDestroyedEmitters();
+
 		//Find the next emitter currently available
 		int loopIndex = 0;
 		// This searches in a ring starting at m_CurrentIndex for an emitter that is not alive.
@@ -163,16 +167,20 @@ public class ParticleRecycler : MonoBehaviour
 		if(parent != null)
 		{
 			// Once reparented, the emitter stays under that parent and is no longer a child of
-			// this recycler.
+			// this recycler; it is destroyed with that parent and then replaced.
 			m_ParticleSystems[m_CurrentIndex].transform.parent = parent;
 		}
 		
 		//Paint the discovered emitter with the colour bias value if it one exists
 		if(m_ColorBias != Color.white)
 		{
-			// The tint applies to this one emission only; it is cleared to white afterwards, but
-			// the emitter keeps this colour.
+			// The tint applies to this one emission only; it is cleared to white afterwards.
 			m_ParticleSystems[m_CurrentIndex].particleSystem.startColor = m_ColorBias;
+		}
+		else
+		{
+			// An untinted emission takes the master's own colour back from an earlier tint.
+			m_ParticleSystems[m_CurrentIndex].particleSystem.startColor = m_MasterParticle.particleSystem.startColor;
 		}
 		
 		//Emit the particle
@@ -190,6 +198,19 @@ public class ParticleRecycler : MonoBehaviour
 			m_CurrentIndex = 0;
 		}
 	} //EmitParticle() ends
+	
+	/* An emitter left under a parent that was destroyed goes with it; a new copy of the master takes its slot */
+	void ReplaceDestroyedEmitters()
+	{
+		for(int i = 0; i < m_ParticleSystems.Length; i++)
+		{
+			if(m_ParticleSystems[i] == null)
+			{
+				m_ParticleSystems[i] = Instantiate(m_MasterParticle) as GameObject;
+				m_ParticleSystems[i].transform.parent = this.transform;
+			}
+		}
+	}
 	
 	/* Set the maximum number of particles to zap across the screen. This is a wonky function to use, but its implementation didnt need a copy but rather a reference over a copy */
 	public void SetMaxParticles(int max)

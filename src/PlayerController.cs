@@ -364,6 +364,7 @@ public class PlayerController : MonoBehaviour
 						rot.Set(mStarOutline.transform.eulerAngles.x,
 								mStarOutline.transform.eulerAngles.y,
 								-90f);
+						mStarOutline.transform.eulerAngles = rot;
 						
 						//Play success particle (star outline when everything is green)
 						if(mTrickCompleteParticle != null)
@@ -392,6 +393,7 @@ public class PlayerController : MonoBehaviour
 						rot.Set(mStarOutline.transform.eulerAngles.x,
 						        mStarOutline.transform.eulerAngles.y,
 						        -90f + (90) * mod);
+						mStarOutline.transform.eulerAngles = rot;
 					}
 				}
 
@@ -571,6 +573,7 @@ public class PlayerController : MonoBehaviour
 							rot.Set(mStarOutline.transform.eulerAngles.x,
 									mStarOutline.transform.eulerAngles.y,
 									-90f);
+							mStarOutline.transform.eulerAngles = rot;
 						
 							//Check if particles have been set up
 							if(mTrickCompleteParticle != null)
@@ -594,6 +597,7 @@ public class PlayerController : MonoBehaviour
 							rot.Set(mStarOutline.transform.eulerAngles.x,
 							        mStarOutline.transform.eulerAngles.y,
 							        -90f + (90) * mod);
+							mStarOutline.transform.eulerAngles = rot;
 						}
 					}
 
@@ -800,6 +804,7 @@ public class PlayerController : MonoBehaviour
 					rot.Set(mStarOutline.transform.eulerAngles.x,
 					mStarOutline.transform.eulerAngles.y,
 					-90f);
+					mStarOutline.transform.eulerAngles = rot;
 					
 					//Check if particles have been set up
 					if(mTrickCompleteParticle != null)
@@ -825,6 +830,7 @@ public class PlayerController : MonoBehaviour
 					rot.Set(mStarOutline.transform.eulerAngles.x,
 					mStarOutline.transform.eulerAngles.y,
 					-90f + (90) * mod);
+					mStarOutline.transform.eulerAngles = rot;
 				}
 			}
 			#endregion
@@ -1250,8 +1256,8 @@ public class PlayerController : MonoBehaviour
 	{
 		//Play crash stopping animations, just do a standard crash goodbye!
 		mCrashAnimation.Play("Crash Stop", PlayMode.StopAll);
-		// "Crash Stop" clears every running clip first, then "Crash Stuck" plays.
-		mCrashAnimation.Play("Crash Stuck");
+		// "Crash Stop" clears every running clip first, then "Crash Stuck" plays once it ends.
+		mCrashAnimation.PlayQueued("Crash Stuck");
 
 		//Explicitly set state
 		mCurrState = ePlayerState.STOPPED;
@@ -1360,6 +1366,7 @@ public class PlayerController : MonoBehaviour
 		rot.Set(mStarOutline.transform.eulerAngles.x,
 		        mStarOutline.transform.eulerAngles.y,
 		        -90f);
+		mStarOutline.transform.eulerAngles = rot;
 
 		//Get rid of dust
 		mMudFlinger.Stop();

@@ -146,7 +146,7 @@ public class PlayerControllerOld : MonoBehaviour
 		{
 			if((mRearWheelCol.isGrounded || mFrontWheelCol.isGrounded))
 			{
-				if(Input.GetMouseButton(0))
+				if(Input.GetMouseButton(0) || !mGoButtonActive)
 				{
 					if(mGoButtonActive)
 					{
@@ -186,10 +186,9 @@ public class PlayerControllerOld : MonoBehaviour
 			{
 				if(mGoButtonActive)
 				{
-					// mCurrTouch is the index handed to GoButtonPressed. Input.touches is indexed
-					// directly here, so the index must still be in range when the touch count
-					// changes.
-					if(Input.touches[mCurrTouch].phase == TouchPhase.Ended || Input.touches[mCurrTouch].phase == TouchPhase.Canceled)
+					// mCurrTouch is the index handed to GoButtonPressed. A touch that is gone
+					// before a physics step sees it end counts as ended.
+					if(mCurrTouch >= Input.touchCount || Input.touches[mCurrTouch].phase == TouchPhase.Ended || Input.touches[mCurrTouch].phase == TouchPhase.Canceled)
 					{
 						mGoButtonActive = false;	
 					}
@@ -271,6 +270,7 @@ public class PlayerControllerOld : MonoBehaviour
                     temp.Set(mStarOutline.transform.eulerAngles.x,
                              mStarOutline.transform.eulerAngles.y,
                              -90.0f);
+                    mStarOutline.transform.eulerAngles = temp;
 
                     if (mTrickCompleteParticle != null)
                         mTrickCompleteParticle.Play(true);
@@ -286,6 +286,7 @@ public class PlayerControllerOld : MonoBehaviour
                     mStarFill.localScale = new Vector3(temp, temp, temp);
                     Vector3 temp2 = mStarOutline.transform.eulerAngles;
                     temp2.Set(mStarOutline.transform.eulerAngles.x, mStarOutline.transform.eulerAngles.y, -90.0f + 90.0f * temp);
+                    mStarOutline.transform.eulerAngles = temp2;
                 }
             }
 
@@ -347,17 +348,15 @@ public class PlayerControllerOld : MonoBehaviour
 			// travel.
 			if( rigidbody.velocity.x < 0.0f )
 			{
-				// The spin angle scales with maxVelocity squared over current speed squared. With
-				// the defaults, 10000² / 100² = 10000 times mWheelRotSpeed per second, so slow
-				// bikes spin their wheels fastest. The outer check keeps this away from a zero
-				// divisor.
-				mFrontWheel.RotateAround(mFrontWheel.position, Vector3.forward, -mMaxVelocity*mMaxVelocity / rigidbody.velocity.sqrMagnitude * mWheelRotSpeed * Time.deltaTime);
-				mRearWheel.RotateAround( mRearWheel.position,  Vector3.forward, -mMaxVelocity*mMaxVelocity / rigidbody.velocity.sqrMagnitude * mWheelRotSpeed * Time.deltaTime);
+				// The spin angle scales with the speed over maxVelocity, so the wheels spin at
+				// mWheelRotSpeed per second at full speed and slower as the bike slows.
+				mFrontWheel.RotateAround(mFrontWheel.position, Vector3.forward, -rigidbody.velocity.magnitude / mMaxVelocity * mWheelRotSpeed * Time.deltaTime);
+				mRearWheel.RotateAround( mRearWheel.position,  Vector3.forward, -rigidbody.velocity.magnitude / mMaxVelocity * mWheelRotSpeed * Time.deltaTime);
 			}
 			else
 			{
-				mFrontWheel.RotateAround(mFrontWheel.position, Vector3.forward,  mMaxVelocity*mMaxVelocity / rigidbody.velocity.sqrMagnitude * mWheelRotSpeed * Time.deltaTime);
-				mRearWheel.RotateAround( mRearWheel.position,  Vector3.forward,  mMaxVelocity*mMaxVelocity / rigidbody.velocity.sqrMagnitude * mWheelRotSpeed * Time.deltaTime);
+				mFrontWheel.RotateAround(mFrontWheel.position, Vector3.forward,  rigidbody.velocity.magnitude / mMaxVelocity * mWheelRotSpeed * Time.deltaTime);
+				mRearWheel.RotateAround( mRearWheel.position,  Vector3.forward,  rigidbody.velocity.magnitude / mMaxVelocity * mWheelRotSpeed * Time.deltaTime);
 			}
 		}
 		#endregion
@@ -464,7 +463,8 @@ public class PlayerControllerOld : MonoBehaviour
 			else if(collision.gameObject.layer == LayerMask.NameToLayer("Ground"))
 			{
 				Vector3 temp = mBikeAnimator.transform.eulerAngles;			
-				mBikeAnimator.transform.eulerAngles.Set(mBikeAnimator.transform.eulerAngles.x, mBikeAnimator.transform.eulerAngles.y, 0);
+				temp.Set(mBikeAnimator.transform.eulerAngles.x, mBikeAnimator.transform.eulerAngles.y, 0);
+				mBikeAnimator.transform.eulerAngles = temp;
 				
 				// Hitting ground is a crash unless the bike already touched the down ramp with its
 				// trick finished.
@@ -481,6 +481,7 @@ public class PlayerControllerOld : MonoBehaviour
 			{
 				Vector3 temp = mBikeAnimator.transform.eulerAngles;			
 				temp.Set(mBikeAnimator.transform.eulerAngles.x, mBikeAnimator.transform.eulerAngles.y, 0);
+				mBikeAnimator.transform.eulerAngles = temp;
 				
 				CrashBike();
 				mStarOutline.SetActive(false);
@@ -496,8 +497,8 @@ public class PlayerControllerOld : MonoBehaviour
 	private void RotationFix()
 	{
 		// The bike is eased toward a fixed air pose over mRotationCorrectionSpeed seconds. The
-		// start and target are captured once, on the first call while null, and Reset does not
-		// clear them.
+		// start and target are captured once, on the first call while null, and Reset clears
+		// them.
 		if(transform.rotation != mLerpTo)
 		{
 			if(mLerpTo == null || mLerpFrom == null)
@@ -800,6 +801,17 @@ public class PlayerControllerOld : MonoBehaviour
 		
 		mIsInTrigger = false;
 		mInputTrigger = false;
+
+		// The crash hid the bike, rider, wheels and star; the run starts again from the top.
+		mBikeAnimator.renderer.enabled = true;
+		mHillBillStatic.SetActive(true);
+		mRearWheelCol.gameObject.SetActive(true);
+		mFrontWheelCol.gameObject.SetActive(true);
+		mStarOutline.SetActive(true);
+		mOnDownRamp = false;
+		mLerpTo = null;
+		mLerpFrom = null;
+		mGestureNum = 0;
 	}
 	#endregion
 	#endregion

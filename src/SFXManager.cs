@@ -185,13 +185,16 @@ public class SFXManager : MonoBehaviour
 					}
 				}
 
-				// The bank is added even when every clip failed to load. An empty bank makes play
-				// calls for its ID throw when they index element 0.
-				m_AudioClips.Add(toAdd);	// Ok, now we register the AudioBank to the Audio Clip collection
-				// Registering the index at the same time as the Add keeps m_Indexer[id] equal to
-				// the bank's position in m_AudioClips.
-				m_Indexer.Add(bank.CalloutID, TOTAL_SOUNDS);	// Register the callout ID to the sound effect, which was just added to the array above
-				TOTAL_SOUNDS++;	// basically just an index counter for the next AudioBank
+				// A bank whose clips all failed to load is left out, so play calls for its ID
+				// report it as missing instead of indexing element 0 of an empty list.
+				if(toAdd.m_BankList.Count > 0)
+				{
+					m_AudioClips.Add(toAdd);	// Ok, now we register the AudioBank to the Audio Clip collection
+					// Registering the index at the same time as the Add keeps m_Indexer[id] equal to
+					// the bank's position in m_AudioClips.
+					m_Indexer.Add(bank.CalloutID, TOTAL_SOUNDS);	// Register the callout ID to the sound effect, which was just added to the array above
+					TOTAL_SOUNDS++;	// basically just an index counter for the next AudioBank
+				}
 			}
 		}
 		else
@@ -543,8 +546,9 @@ public class SFXManager : MonoBehaviour
 		// example, going from 0.5 to 0.25 halves every source.
 		if(volume <= 1.0f && volume > 0.0f)
 		{
-			// save some computation when only setting the master volume on the fly
-			float factor = volume/m_SFXMasterVolume;		// find the factor that was changed
+			// save some computation when only setting the master volume on the fly; sources
+			// silenced by a master of 0 stay silent until they play again
+			float factor = m_SFXMasterVolume > 0 ? volume/m_SFXMasterVolume : 0;		// find the factor that was changed
 			m_SFXMasterVolume = volume;						// set the new master volume
 
 			foreach(AudioSource aud in m_SoundObjects)	// scale the volume of the current sound objects
@@ -554,6 +558,7 @@ public class SFXManager : MonoBehaviour
 		}
 		else if(volume == 0)
 		{
+			m_SFXMasterVolume = 0;
 			foreach(AudioSource aud in m_SoundObjects)	// silence the current sound objects
 			{
 				aud.volume = 0;
@@ -579,12 +584,14 @@ public class SFXManager : MonoBehaviour
 	{
 		if(volume <= 1.0f && volume >= 0.0f)
 		{
-			m_MUSMasterVolume = volume;
-
 			// During a fade, Update owns the music volume and reapplies the new master on the next
-			// frame.
-			if(!m_IsFading)	// set the music volume if the sound is not fading up or down
-				m_MusicSource.volume = m_MUSMasterVolume;
+			// frame. Otherwise the volume is rescaled by new/old, as the SFX master does, so the
+			// clip default, bias and fade level stay; music silenced by a master of 0 stays silent
+			// until it plays again.
+			if(!m_IsFading && m_MUSMasterVolume > 0)	// set the music volume if the sound is not fading up or down
+				m_MusicSource.volume *= volume/m_MUSMasterVolume;
+
+			m_MUSMasterVolume = volume;
 		}
 	}
 

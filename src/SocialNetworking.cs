@@ -129,7 +129,7 @@ public class SocialNetworking : MonoBehaviour
 	
 	/// <summary>
 	/// This is the only place m_FBHasPublishPermissions is refreshed, so every post method reflects
-	/// the state from the last successful reauthorization.
+	/// the state from the last successful reauthorization; FBLogout clears it.
 	/// </summary>
 	void OnFBReauthorizationSucceeded()
 	{
@@ -471,6 +471,7 @@ public class SocialNetworking : MonoBehaviour
 		Debug.Log("[SocialNetworking] - Facebook Logout Attempt Begun");
 		
 		FacebookAndroid.logout();
+		m_FBHasPublishPermissions = false;
 	}
 	
 	//////// Twitter ////////
@@ -543,11 +544,10 @@ public class SocialNetworking : MonoBehaviour
 	*/
 	void CompletionHandler(string error, object result)
 	{
-		// A non-null error string means failure; result may be null in that case, so calling
-		// ToString on it can throw.
+		// A non-null error string means failure; result may be null in that case.
 		if(error != null)
 		{
-			Debug.Log("[SocialNetworking] - Completion Handler result: " + result.ToString() + " returned with error: " + error);
+			Debug.Log("[SocialNetworking] - Completion Handler result: " + result + " returned with error: " + error);
 		}
 		else
 		{

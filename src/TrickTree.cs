@@ -38,11 +38,14 @@ public class TrickTree
 				if(cArray[i].Equals(' '))
 				{
 					// Unknown or empty tokens, such as those from doubled spaces, decode to
-					// INVALID and still get a node.
+					// INVALID and are skipped.
 					eTrickDir dir = (eTrickDir)DecodeDirection(dirText);
 
-					node.AddNode(dir);
-					node = node.GetNode(dir);
+					if(dir != eTrickDir.INVALID)
+					{
+						node.AddNode(dir);
+						node = node.GetNode(dir);
+					}
 
 					dirText = string.Empty;
 					strDepth++;
@@ -55,8 +58,17 @@ public class TrickTree
 
 			eTrickDir finalDir = (eTrickDir)DecodeDirection(dirText);
 
-			node.AddNode(finalDir);
-			node = node.GetNode(finalDir);
+			if(finalDir != eTrickDir.INVALID)
+			{
+				node.AddNode(finalDir);
+				node = node.GetNode(finalDir);
+			}
+
+			// A trick with no known direction has no node of its own and is left out.
+			if(node == m_Root)
+			{
+				continue;
+			}
 			node.SetTrickID(data.ID);
 			node.Name = data.Name;
 			node.PointValue = data.Points;

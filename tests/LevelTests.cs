@@ -157,6 +157,21 @@ public class LevelTests
 		Play.Tap("OBJ_TutorialGo/OBJ_TutorialPanel/OBJ_NextButton", 2);
 		Play.Tap("OBJ_TutorialTricks/OBJ_TutorialPanel/OBJ_NextButton", 2);
 		Assert.False(GameManager.Instance().IsPaused());
+
+		// A level whose tutorial list has an empty slot glides as well and ends its tutorials there.
+		Engine.SceneBuilder = delegate(string scene)
+		{
+			Program.BuildScene(scene);
+			Camera.main.GetComponent<CameraController>().mTutorials[1] = null;
+		};
+		Application.LoadLevel("LVL_1-1");
+		Play.Frames(40);
+		Play.Tap("OBJ_SkipCutscene", 20);
+		Play.Tap("OBJ_SkipButton", 15);
+		Assert.Equal(Rider.transform.position.x - 20f, Camera.main.transform.position.x, 2);
+		Play.Tap("OBJ_TutorialPlace/OBJ_TutorialPanel/OBJ_NextButton", 2);
+		Assert.False(GameManager.Instance().IsPaused());
+		Assert.False(Play.Shown("OBJ_TutorialGo/OBJ_TutorialPanel"));
 	}
 
 	[Fact]
@@ -370,6 +385,7 @@ public class LevelTests
 
 		Play.Tap("OBJ_LevelCompleter/OBJ_NextLevel", 60);
 		Assert.Equal("LVL_1-2", Application.loadedLevelName);
+		Assert.Equal(2, GameManager.Instance().GetCurrentLevel());
 	}
 
 	// A level loaded as the menu does, for the rules of its end.
@@ -625,5 +641,13 @@ public class LevelTests
 		Play.Frames(2);
 		Assert.True(SoundsPlaying() < n);
 		Assert.False(first.isPlaying);
+
+		// Master volumes: a master of 0 silences later sounds too; the music keeps its own bias (0.5).
+		sfx.SetSFXMasterVolumeGlobal(0f);
+		Assert.Equal(0f, sfx.PlaySFX("ButtonClick", Vector3.zero, 0f).volume);
+		sfx.SetSFXMasterVolumeGlobal(0.5f);
+		Assert.False(float.IsNaN(first.volume));
+		sfx.SetMUSMaster(1f);
+		Assert.Equal(0.5f, music.volume, 3);
 	}
 }

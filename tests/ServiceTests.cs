@@ -217,8 +217,16 @@ public class ServiceTests
 		Assert.StartsWith("Hill Bill requires a download", Play.Text("TXT_Message"));
 		Play.Tap("OBJ_Confirm", 30);
 		Assert.Equal(OtherScenes.Expansion, Application.loadedLevelName);
-		File.WriteAllText(Path.Combine(folder, "main.1.game.obb"), "obb");
+		Assert.Equal("Please Wait...", Play.Text("TXT_Message"));
+		Assert.False(Play.Find("OBJ_Confirm").activeSelf);
+		// A main file that can't be read: the error offers the checkmark, which retries.
+		string main = Path.Combine(folder, "main.1.game.obb");
+		File.CreateSymbolicLink(main, Path.Combine(folder, "gone"));
 		Play.Frames(30);
+		Assert.StartsWith("Download returned www error", Play.Text("TXT_Message"));
+		File.Delete(main);
+		File.WriteAllText(main, "obb");
+		Play.Tap("OBJ_Confirm", 30);
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
 
 		Play.Start(OtherScenes.Expansion);

@@ -1,4 +1,4 @@
-// Stand-in for the game engine's legacy Animation (UnityEngine): clips by name with a length, play/stop, states whose
+// Stand-in for the game engine's legacy Animation (UnityEngine): clips by name with a length, play/queued play/stop, states whose
 // time advances by deltaTime * speed each frame; a clip that does not loop stops at its end and rewinds (WrapMode.Once).
 using System;
 using System.Collections;
@@ -38,6 +38,7 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		private List<AnimationState> m_States = new List<AnimationState>();
+		private string m_Queued;
 
 		/// <summary>Stand-in only (host): adds a clip of that length in seconds; a looping one plays until stopped.</summary>
 		public void AddClip(string name, float length, bool loop = false)
@@ -87,9 +88,17 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Stops every clip and rewinds it.</summary>
+		/// <summary>Plays the clip once no other clip plays (QueueMode.CompleteOthers).</summary>
+		public AnimationState PlayQueued(string name)
+		{
+			m_Queued = name;
+			return this[name];
+		}
+
+		/// <summary>Stops every clip and rewinds it; a queued clip is dropped.</summary>
 		public void Stop()
 		{
+			m_Queued = null;
 			foreach(AnimationState state in States())
 			{
 				state.m_Playing = false;
@@ -114,6 +123,11 @@ namespace UnityEngine
 					state.m_Playing = false;
 					state.time = 0f;
 				}
+			}
+			if(m_Queued != null && !isPlaying)
+			{
+				Play(m_Queued);
+				m_Queued = null;
 			}
 		}
 

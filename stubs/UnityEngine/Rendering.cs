@@ -71,6 +71,11 @@ namespace UnityEngine
 		public void DiscardContents()
 		{
 		}
+
+		/// <summary>Nothing is held, so nothing is released.</summary>
+		public void Release()
+		{
+		}
 	}
 
 	public class Material : Object
