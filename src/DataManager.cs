@@ -85,7 +85,7 @@ public class DataManager : MonoBehaviour
 		m_SocialData = new SocialPostCollection();
 		if( Resources.Load( m_SocialFilePath) != null )
 		{
-			m_SocialData = m_SocialData.DeserializeFromString( ((TextAsset)Resources.Load( m_SocialFilePath ) as TextAsset).text );
+			m_SocialData = m_SocialData.DeserializeFromString( (Resources.Load( m_SocialFilePath ) as TextAsset).text );
 		}
 		else
 		{
@@ -96,7 +96,7 @@ public class DataManager : MonoBehaviour
 		m_Worlds = new WorldsCollection();
 		if( Resources.Load( m_WorldsFilePath) != null )
 		{
-			m_Worlds = m_Worlds.DeserializeFromString( ((TextAsset)Resources.Load( m_WorldsFilePath ) as TextAsset).text );
+			m_Worlds = m_Worlds.DeserializeFromString( (Resources.Load( m_WorldsFilePath ) as TextAsset).text );
 		}
 		else
 		{
@@ -107,7 +107,7 @@ public class DataManager : MonoBehaviour
 		m_Shop = new ShopCollection();
 		if( Resources.Load( m_ShopFilePath) != null )
 		{
-			m_Shop = m_Shop.DeserializeFromString( ((TextAsset)Resources.Load( m_ShopFilePath ) as TextAsset).text );
+			m_Shop = m_Shop.DeserializeFromString( (Resources.Load( m_ShopFilePath ) as TextAsset).text );
 		}
 		else
 		{
@@ -118,7 +118,7 @@ public class DataManager : MonoBehaviour
 		m_AirTricks = new TrickCollection();
 		if( Resources.Load( m_AirTrickFilePath ) != null )
 		{
-			m_AirTricks = m_AirTricks.DeserializeFromString( ((TextAsset)Resources.Load( m_AirTrickFilePath ) as TextAsset).text );
+			m_AirTricks = m_AirTricks.DeserializeFromString( (Resources.Load( m_AirTrickFilePath ) as TextAsset).text );
 		}
 		else
 		{
@@ -129,7 +129,7 @@ public class DataManager : MonoBehaviour
 		m_GroundTricks = new TrickCollection();
 		if( Resources.Load( m_GroundTrickFilePath ) != null )
 		{
-			m_GroundTricks = m_GroundTricks.DeserializeFromString( ((TextAsset)Resources.Load( m_GroundTrickFilePath ) as TextAsset).text );
+			m_GroundTricks = m_GroundTricks.DeserializeFromString( (Resources.Load( m_GroundTrickFilePath ) as TextAsset).text );
 		}
 		else
 		{

@@ -175,7 +175,7 @@ public class FrontEnd : MonoBehaviour
         UIScrollList worlds = m_WorldsPanel.transform.FindChild("OBJ_WorldList").GetComponent<UIScrollList>();
         for (int i = 0; i < worlds.Count; ++i)
         {
-            UIButton newButton = ((UIListItemContainer)worlds.GetItem(i)).transform.FindChild("OBJ_ButtonReciever").GetComponent<UIButton>();
+            UIButton newButton = worlds.GetItem(i).transform.FindChild("OBJ_ButtonReciever").GetComponent<UIButton>();
             newButton.Data = i + 1;
 
             //If there is actually a world at that place
@@ -291,7 +291,7 @@ public class FrontEnd : MonoBehaviour
             if(Resources.Load("_Prefabs/_FrontEnd/OBJ_BikeShopObject" + (i+1).ToString("00")) != null)
             {
                 //Instantiate from the generated resource path file
-                GameObject newObj = Instantiate(Resources.Load("_Prefabs/_FrontEnd/OBJ_BikeShopObject" + (i+1).ToString("00")) as GameObject) as GameObject;
+                GameObject newObj = Instantiate(Resources.Load("_Prefabs/_FrontEnd/OBJ_BikeShopObject" + (i+1).ToString("00"))) as GameObject;
 
                 //Add all button additions
                 UIButton shopButt = newObj.transform.FindChild("OBJ_ButtonTrigger").GetComponent<UIButton>();
@@ -325,7 +325,7 @@ public class FrontEnd : MonoBehaviour
             if (Resources.Load("_Prefabs/_FrontEnd/OBJ_CostumeShopObject" + (i+1).ToString("00")) != null)
             {
                 //Instantiate from the generated resource path file
-                GameObject newObj = Instantiate(Resources.Load("_Prefabs/_FrontEnd/OBJ_CostumeShopObject" + (i+1).ToString("00")) as GameObject) as GameObject;
+                GameObject newObj = Instantiate(Resources.Load("_Prefabs/_FrontEnd/OBJ_CostumeShopObject" + (i+1).ToString("00"))) as GameObject;
 
                 //Add all button additions
                 UIButton shopButt = newObj.transform.FindChild("OBJ_ButtonTrigger").GetComponent<UIButton>();
@@ -513,8 +513,8 @@ public class FrontEnd : MonoBehaviour
                 EquipCurrent();
             }
 
-            (((UIListItemContainer)m_BikeList.GetItem(DataManager.Instance().Shop.Bikes.GetBikeByName("Facebike").ID -1))
-                .transform.FindChild("OBJ_MoneyText").GetComponent<SpriteText>()).Text = "NEW";
+            m_BikeList.GetItem(DataManager.Instance().Shop.Bikes.GetBikeByName("Facebike").ID -1)
+                .transform.FindChild("OBJ_MoneyText").GetComponent<SpriteText>().Text = "NEW";
 
             FIRST_LIKEBIKE = true;
         }
@@ -860,7 +860,7 @@ public class FrontEnd : MonoBehaviour
                 m_EquipButton.SetActive(true);
 
                 //Remove cost text and add "New"
-                (((UIListItemContainer)m_BikeList.GetItem(m_BikeNumber - 1)).transform.FindChild("OBJ_MoneyText").GetComponent <SpriteText>()).Text = "NEW";
+                m_BikeList.GetItem(m_BikeNumber - 1).transform.FindChild("OBJ_MoneyText").GetComponent <SpriteText>().Text = "NEW";
 
                 EquipCurrent();
 
@@ -911,7 +911,7 @@ public class FrontEnd : MonoBehaviour
                 m_EquipButton.SetActive(true);
 
                 //Remove cost text and add "New"
-                (((UIListItemContainer)m_CostumeList.GetItem(m_CostumeNumber - 1)).transform.FindChild("OBJ_MoneyText").GetComponent<SpriteText>()).Text = "NEW";
+                m_CostumeList.GetItem(m_CostumeNumber - 1).transform.FindChild("OBJ_MoneyText").GetComponent<SpriteText>().Text = "NEW";
 
                 EquipCurrent();
 

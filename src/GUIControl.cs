@@ -132,7 +132,7 @@ public class GUIControl : MonoBehaviour
 		m_TrickList = m_2DCam.transform.FindChild( "OBJ_PauseMenu" ).FindChild( "TrickListParent" ).FindChild( "TrickScrollList" ).GetComponent<UIScrollList>();
 		// The wheelie view goes in first and gets no Data string. UpdateTrickList reads Data[0],
 		// so index 0 must never be passed to it.
-		m_TrickList.AddItem( Instantiate( Resources.Load( "_Prefabs/_HUD/_HUD_Assets/_TrickList/TrickViewWheelie" ) as GameObject ) as GameObject );
+		m_TrickList.AddItem( Instantiate( Resources.Load( "_Prefabs/_HUD/_HUD_Assets/_TrickList/TrickViewWheelie" ) ) as GameObject );
 		foreach ( TrickData td in DataManager.Instance().GroundTricks.TrickList )
 		{
 			// Only tricks whose required world and level are completed get a view. The prefab name
@@ -142,8 +142,8 @@ public class GUIControl : MonoBehaviour
 				
 				if ( Resources.Load( "_Prefabs/_HUD/_HUD_Assets/_TrickList/TrickView" + td.Name.Replace( " ", string.Empty ) ) != null )
 				{
-					GameObject go = Instantiate( Resources.Load( "_Prefabs/_HUD/_HUD_Assets/_TrickList/TrickView" + td.Name.Replace( " ", string.Empty ) ) as GameObject ) as GameObject;
-					( go.GetComponent<UIListItemContainer>() as UIListItemContainer ).Data = "G" + td.Name.ToUpper();
+					GameObject go = Instantiate( Resources.Load( "_Prefabs/_HUD/_HUD_Assets/_TrickList/TrickView" + td.Name.Replace( " ", string.Empty ) ) ) as GameObject;
+					go.GetComponent<UIListItemContainer>().Data = "G" + td.Name.ToUpper();
 					m_TrickList.AddItem( go );
 				}
 				else 
@@ -160,8 +160,8 @@ public class GUIControl : MonoBehaviour
 				
 				if ( Resources.Load( "_Prefabs/_HUD/_HUD_Assets/_TrickList/TrickView" + td.Name.Replace( " ", string.Empty ) ) != null )
 				{
-					GameObject go = Instantiate( Resources.Load( "_Prefabs/_HUD/_HUD_Assets/_TrickList/TrickView" + td.Name.Replace( " ", string.Empty ) ) as GameObject ) as GameObject;
-					( go.GetComponent<UIListItemContainer>() as UIListItemContainer ).Data = "A" + td.Name.ToUpper();
+					GameObject go = Instantiate( Resources.Load( "_Prefabs/_HUD/_HUD_Assets/_TrickList/TrickView" + td.Name.Replace( " ", string.Empty ) ) ) as GameObject;
+					go.GetComponent<UIListItemContainer>().Data = "A" + td.Name.ToUpper();
 					m_TrickList.AddItem( go );
 				}
 				else 
@@ -246,9 +246,7 @@ public class GUIControl : MonoBehaviour
 			m_TrickType.Text = "(AIR)";
 		}
 	
-		string name = item.Data.ToString().Remove( 0, 1 );
-	
-		m_TrickTitle.Text = name;
+		m_TrickTitle.Text = item.Data.ToString().Remove( 0, 1 );
 	}
 	
 	/// <summary>

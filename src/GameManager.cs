@@ -34,7 +34,7 @@ public class GameManager : MonoBehaviour
                 // ToNextLevel sets, and a prefab exists for this world and level.
                 if (SaveData.Instance().CurrCamPanPos == Vector3.one && Resources.Load("_Prefabs/_Cutscenes/OBJ_Cutscene"+world+"-"+cLevel) != null)
                 {
-                    mCutscene = Instantiate(Resources.Load("_Prefabs/_Cutscenes/OBJ_Cutscene" + world + "-" + cLevel) as GameObject) as GameObject;
+                    mCutscene = Instantiate(Resources.Load("_Prefabs/_Cutscenes/OBJ_Cutscene" + world + "-" + cLevel)) as GameObject;
                     // Clips are named after the screen ratio picked in Awake, which must run
                     // before this.
                     mCutscene.animation.Play(CUTSCENE_RATIO);

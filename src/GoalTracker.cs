@@ -259,7 +259,7 @@ public class GoalTracker : MonoBehaviour
 	/// </summary>
 	public void ReportScore(int score, int context, string id)
 	{		
-		PlayGameServices.submitScore(id, (long)score);
+		PlayGameServices.submitScore(id, score);
 	}
 		
 	public void AchievementUnlocked(string id, bool showCompletion)

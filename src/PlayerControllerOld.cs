@@ -399,9 +399,7 @@ public class PlayerControllerOld : MonoBehaviour
 
                 // This offsets the trigger gesture by E and maps the result onto eight 45-degree
                 // steps. For example, a value of 2 gives -90 degrees for the GUI arrow.
-                eTrickDir temp = (eTrickDir)((int)eTrickDir.E + (int)mCurrTrackGesture);
-
-                mGUIControl.BringInGesture(-(int)((int)temp / 8.0f * 360));
+                mGUIControl.BringInGesture(-(int)(((int)eTrickDir.E + (int)mCurrTrackGesture) / 8.0f * 360));
             }
             else if (other.gameObject.layer == LayerMask.NameToLayer("RampTrigger"))
             {

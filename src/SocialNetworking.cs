@@ -176,7 +176,7 @@ public class SocialNetworking : MonoBehaviour
 	{
 		// ToString on a null result would throw here, so this assumes the plugin always returns an
 		// object.
-		Debug.Log("[SocialNetworking] - Graph request completed for: " + (result.ToString() as string));
+		Debug.Log("[SocialNetworking] - Graph request completed for: " + result.ToString());
 	}
 	
 	/* Twitter Callbacks */
@@ -267,10 +267,8 @@ public class SocialNetworking : MonoBehaviour
 		if(publishPermissions.Length > 0)
 		{
 			//Contain the list of requested publish permissions
-			m_NextPermissionAddition = new string[publishPermissions.Length];
-			// This assignment replaces the array allocated just above, so the stored list shares
-			// the caller's array; changes the caller makes before login completes are carried into
-			// the reauthorization.
+			// The stored list shares the caller's array; changes the caller makes before login
+			// completes are carried into the reauthorization.
 			m_NextPermissionAddition = publishPermissions;
 			
 			//Audience for the reauthorization window

@@ -20,9 +20,8 @@ public class TrickTree
 		{
 			TrickNode node = m_Root;
 			string dirText = string.Empty;
-			int arrayLength = data.Directions.ToCharArray().Length;
-			char[] cArray = new char[arrayLength];
-			cArray = data.Directions.ToCharArray();
+			int arrayLength = data.Directions.Length;
+			char[] cArray = data.Directions.ToCharArray();
 
 			if(arrayLength <= 0)
 			{
@@ -39,7 +38,7 @@ public class TrickTree
 				{
 					// Unknown or empty tokens, such as those from doubled spaces, decode to
 					// INVALID and are skipped.
-					eTrickDir dir = (eTrickDir)DecodeDirection(dirText);
+					eTrickDir dir = DecodeDirection(dirText);
 
 					if(dir != eTrickDir.INVALID)
 					{
@@ -56,7 +55,7 @@ public class TrickTree
 				}
 			}
 
-			eTrickDir finalDir = (eTrickDir)DecodeDirection(dirText);
+			eTrickDir finalDir = DecodeDirection(dirText);
 
 			if(finalDir != eTrickDir.INVALID)
 			{
@@ -112,18 +111,18 @@ public class TrickTree
 		return null;
 	}
 
-	int DecodeDirection(string word)
+	eTrickDir DecodeDirection(string word)
 	{
-		if(word.Equals("E")) {return (int)eTrickDir.E;}
-		if(word.Equals("SE")) {return (int)eTrickDir.SE;}
-		if(word.Equals("S")) {return (int)eTrickDir.S;}
-		if(word.Equals("SW")) {return (int)eTrickDir.SW;}
-		if(word.Equals("W")) {return (int)eTrickDir.W;}
-		if(word.Equals("NW")) {return (int)eTrickDir.NW;}
-		if(word.Equals("N")) {return (int)eTrickDir.N;}
-		if(word.Equals("NE")) {return (int)eTrickDir.NE;}
+		if(word.Equals("E")) {return eTrickDir.E;}
+		if(word.Equals("SE")) {return eTrickDir.SE;}
+		if(word.Equals("S")) {return eTrickDir.S;}
+		if(word.Equals("SW")) {return eTrickDir.SW;}
+		if(word.Equals("W")) {return eTrickDir.W;}
+		if(word.Equals("NW")) {return eTrickDir.NW;}
+		if(word.Equals("N")) {return eTrickDir.N;}
+		if(word.Equals("NE")) {return eTrickDir.NE;}
 		
-		return (int)eTrickDir.INVALID;
+		return eTrickDir.INVALID;
 	}
 
 	private TrickNode m_Root;
