@@ -209,13 +209,13 @@ public class CameraController : MonoBehaviour {
 						                                                 transform.position;
 					// Moves a fraction of the remaining distance each frame, so the approach slows
 					// near the target. It snaps and stops once the gap is under 1 unit.
-					Vector3 venuebill = move * Time.deltaTime * mPlacementSpeed;
+					Vector3 step = move * Time.deltaTime * mPlacementSpeed;
 					if(move.sqrMagnitude > 1)
 					{
-						transform.position += venuebill;
+						transform.position += step;
 						// Ortho follows only the z component of the step, keeping framing
 						// consistent with the depth change.
-						camera.orthographicSize += venuebill.z * mHalfDepthWidthRatio;
+						camera.orthographicSize += step.z * mHalfDepthWidthRatio;
 					}
 					else
 					{
@@ -464,12 +464,12 @@ public class CameraController : MonoBehaviour {
 
 				// Constant-speed glide, unlike follow mode's proportional easing; DoubleSpeed
 				// multiplies it by 9.
-				float pm = Time.deltaTime * mIntroPanSpeed * mPanSpeedMul;
+				float stepLength = Time.deltaTime * mIntroPanSpeed * mPanSpeedMul;
 
 
-				if(startMove.sqrMagnitude > pm * pm)
+				if(startMove.sqrMagnitude > stepLength * stepLength)
 				{
-					transform.position += startMove.normalized * pm;
+					transform.position += startMove.normalized * stepLength;
 				}
 				else
 				{

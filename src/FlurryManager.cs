@@ -105,17 +105,17 @@ public class FlurryManager : MonoBehaviour {
 		  string joined_values = string.Empty;
 		  string joined_keys = string.Empty;	
 	
-		  bool i_is_key = false;
+		  bool i_is_value = false;
 		  for(int i=0; i<values.Length;i++)
 		  {
-			if(!i_is_key)
+			if(!i_is_value)
 			{
 				// Keys sit at even indexes, so index 0 is the only key without a leading comma.
 				if(i!=0)
 				joined_keys +=",";
 		
 				joined_keys += values[i];
-			    i_is_key = true;
+			    i_is_value = true;
 			}
 			else
 			{
@@ -124,7 +124,7 @@ public class FlurryManager : MonoBehaviour {
 				joined_values +=",";
 		
 		   		joined_values += values[i];
-		   	    i_is_key = false;
+		   	    i_is_value = false;
 			}
 		  }
 
@@ -140,16 +140,16 @@ public class FlurryManager : MonoBehaviour {
 		  string joined_values = string.Empty;
 		  string joined_keys = string.Empty;	
 	
-		  bool i_is_key = false;
+		  bool i_is_value = false;
 		  for(int i=0; i<values.Length;i++)
 		  {
-			if(!i_is_key)
+			if(!i_is_value)
 			{
 				if(i!=0)
 				joined_keys +=",";
 		
 				joined_keys += values[i];
-			    i_is_key = true;
+			    i_is_value = true;
 			}
 			else
 			{
@@ -157,7 +157,7 @@ public class FlurryManager : MonoBehaviour {
 				joined_values +=",";
 		
 		   		joined_values += values[i];
-		   	    i_is_key = false;
+		   	    i_is_value = false;
 			}
 		  }
 
@@ -180,16 +180,16 @@ public class FlurryManager : MonoBehaviour {
 	         string joined_values = string.Empty;
 		     string joined_keys = string.Empty;
 			
-		     bool i_is_key = false;
+		     bool i_is_value = false;
 		     for(int i=0; i<values.Length;i++)
 		     {
-			   if(!i_is_key)
+			   if(!i_is_value)
 			   {
 				   if(i!=0)
 				   joined_keys +=",";
 		
 				   joined_keys += values[i];
-			       i_is_key = true;
+			       i_is_value = true;
 			   }
 			   else
 			   {
@@ -197,7 +197,7 @@ public class FlurryManager : MonoBehaviour {
 				   joined_values +=",";
 		
 		   		   joined_values += values[i];
-		   	       i_is_key = false;
+		   	       i_is_value = false;
 			   }
 		     }
 

@@ -139,23 +139,23 @@ public class FlyingObstacleSpawner : MonoBehaviour
     {
         if (m_FlyingPrefab.GetComponent<SuperSprite>() != null)
         {
-            foreach (GameObject sender in m_ObjectsArray)
+            foreach (GameObject flyer in m_ObjectsArray)
             {
-                sender.GetComponent<SuperSprite>().PauseAnim();
+                flyer.GetComponent<SuperSprite>().PauseAnim();
             }
         }
         else if (m_FlyingPrefab.GetComponent<PackedSprite>() != null)
         {
-            foreach (GameObject sender in m_ObjectsArray)
+            foreach (GameObject flyer in m_ObjectsArray)
             {
-                sender.GetComponent<PackedSprite>().PauseAnim();
+                flyer.GetComponent<PackedSprite>().PauseAnim();
             }
         }
         else if (m_FlyingPrefab.animation != null)
         {
-            foreach (GameObject sender in m_ObjectsArray)
+            foreach (GameObject flyer in m_ObjectsArray)
             {
-                foreach (AnimationState anim in sender.animation)
+                foreach (AnimationState anim in flyer.animation)
                 {
                     anim.speed = 0.0f;
                 }
@@ -167,23 +167,23 @@ public class FlyingObstacleSpawner : MonoBehaviour
     {
         if (m_FlyingPrefab.GetComponent<SuperSprite>() != null)
         {
-            foreach (GameObject sender in m_ObjectsArray)
+            foreach (GameObject flyer in m_ObjectsArray)
             {
-                sender.GetComponent<SuperSprite>().UnpauseAnim();
+                flyer.GetComponent<SuperSprite>().UnpauseAnim();
             }
         }
         else if (m_FlyingPrefab.GetComponent<PackedSprite>() != null)
         {
-            foreach (GameObject sender in m_ObjectsArray)
+            foreach (GameObject flyer in m_ObjectsArray)
             {
-                sender.GetComponent<PackedSprite>().UnpauseAnim();
+                flyer.GetComponent<PackedSprite>().UnpauseAnim();
             }
         }
         else if (m_FlyingPrefab.animation != null)
         {
-            foreach (GameObject sender in m_ObjectsArray)
+            foreach (GameObject flyer in m_ObjectsArray)
             {
-                foreach (AnimationState anim in sender.animation)
+                foreach (AnimationState anim in flyer.animation)
                 {
                     anim.speed = 1.0f;
                 }

@@ -695,51 +695,51 @@ public class FrontEnd : MonoBehaviour
         m_LevelTitle.Text = GetWorldFromNum(m_WorldNumber);
 
         Transform levelsParent = m_LevelsPanel.transform.FindChild("OBJ_LevelsParent");
-        Transform currStar;
+        Transform levelButton;
         int starsCount = 1;
         for (int j = 0; j < levelsParent.childCount; ++j)
         {
-            currStar = levelsParent.FindChild("OBJ_LevelButton" + (j + 1));
+            levelButton = levelsParent.FindChild("OBJ_LevelButton" + (j + 1));
             if (starsCount > 0)
             {
-                for (int k = 0; k < currStar.childCount; ++k)
+                for (int k = 0; k < levelButton.childCount; ++k)
                 {
-                    if (currStar.GetChild(k).GetComponent<PackedSprite>() != null)
+                    if (levelButton.GetChild(k).GetComponent<PackedSprite>() != null)
                     {
-                        currStar.GetChild(k).GetComponent<PackedSprite>().SetColor(FULL_COLOR);
-                        currStar.GetChild(k).renderer.enabled = true;
+                        levelButton.GetChild(k).GetComponent<PackedSprite>().SetColor(FULL_COLOR);
+                        levelButton.GetChild(k).renderer.enabled = true;
                     }
                 }
-                currStar.FindChild("OBJ_LevelText").renderer.enabled = true;
-                currStar.FindChild("OBJ_Lock").renderer.enabled = false;
-                currStar.FindChild("OBJ_Blocker").collider.enabled = false;
+                levelButton.FindChild("OBJ_LevelText").renderer.enabled = true;
+                levelButton.FindChild("OBJ_Lock").renderer.enabled = false;
+                levelButton.FindChild("OBJ_Blocker").collider.enabled = false;
             }
             else
             {
-                for (int k = 0; k < currStar.childCount; ++k)
+                for (int k = 0; k < levelButton.childCount; ++k)
                 {
-                    if (currStar.GetChild(k).GetComponent<PackedSprite>() != null)
+                    if (levelButton.GetChild(k).GetComponent<PackedSprite>() != null)
                     {
-                        currStar.GetChild(k).GetComponent<PackedSprite>().SetColor(GREYED_OUT);
-                        currStar.GetChild(k).renderer.enabled = true;
-                        currStar.GetChild(k).renderer.Render(0);
+                        levelButton.GetChild(k).GetComponent<PackedSprite>().SetColor(GREYED_OUT);
+                        levelButton.GetChild(k).renderer.enabled = true;
+                        levelButton.GetChild(k).renderer.Render(0);
                     }
                 }
-                currStar.FindChild("OBJ_LevelText").renderer.enabled = false;
-                currStar.FindChild("OBJ_Lock").renderer.enabled = true;
-                currStar.FindChild("OBJ_Blocker").collider.enabled = true;
-                currStar.FindChild("OBJ_Lock").GetComponent<PackedSprite>().SetColor(FULL_COLOR);
+                levelButton.FindChild("OBJ_LevelText").renderer.enabled = false;
+                levelButton.FindChild("OBJ_Lock").renderer.enabled = true;
+                levelButton.FindChild("OBJ_Blocker").collider.enabled = true;
+                levelButton.FindChild("OBJ_Lock").GetComponent<PackedSprite>().SetColor(FULL_COLOR);
             }
             starsCount = SaveData.Instance().HasCompletedLevel(m_WorldNumber, j + 1);
             for (int k = 0; k < 3; ++k)
             {
                 if (k < starsCount)
                 {
-                    currStar.FindChild("OBJ_Star" + (k + 1)).renderer.enabled = true;
+                    levelButton.FindChild("OBJ_Star" + (k + 1)).renderer.enabled = true;
                 }
                 else
                 {
-                    currStar.FindChild("OBJ_Star" + (k + 1)).renderer.enabled = false;
+                    levelButton.FindChild("OBJ_Star" + (k + 1)).renderer.enabled = false;
                 }
             }
         }

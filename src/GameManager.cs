@@ -138,9 +138,9 @@ public class GameManager : MonoBehaviour
 		return SaveData.Instance().CurrentLevel;
     }
 
-    public void AddScore( int a )
+    public void AddScore( int points )
     {
-        mCurrentScore += a;
+        mCurrentScore += points;
         ScoreTracker.ScoreChanged();
     }
 

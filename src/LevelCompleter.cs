@@ -196,10 +196,10 @@ public class LevelCompleter : MonoBehaviour
 
                 anim.Play("Cheer");
 
-                Dictionary<string, string> parame = new Dictionary<string, string>();
-                parame.Add("Stars", GameManager.Instance().GetStars().ToString());
-                parame.Add("Score", GameManager.Instance().GetScore().ToString());
-                FlurryAgent.Instance.logEvent(world + " - " + level + " Complete", parame);
+                Dictionary<string, string> flurryParams = new Dictionary<string, string>();
+                flurryParams.Add("Stars", GameManager.Instance().GetStars().ToString());
+                flurryParams.Add("Score", GameManager.Instance().GetScore().ToString());
+                FlurryAgent.Instance.logEvent(world + " - " + level + " Complete", flurryParams);
 
                 // Sound and setting.
                 SFXManager.Instance().PlaySFX("Win", Vector3.zero, 0.15f, false, 0.0f, 0.0f, 0.0f, 1.0f);

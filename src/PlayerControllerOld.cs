@@ -266,11 +266,11 @@ public class PlayerControllerOld : MonoBehaviour
                 {
                     mStarFill.localScale = Vector3.zero;
                     mStarOutline.transform.localScale = Vector3.zero;
-                    Vector3 temp = mStarOutline.transform.eulerAngles;
-                    temp.Set(mStarOutline.transform.eulerAngles.x,
+                    Vector3 rot = mStarOutline.transform.eulerAngles;
+                    rot.Set(mStarOutline.transform.eulerAngles.x,
                              mStarOutline.transform.eulerAngles.y,
                              -90.0f);
-                    mStarOutline.transform.eulerAngles = temp;
+                    mStarOutline.transform.eulerAngles = rot;
 
                     if (mTrickCompleteParticle != null)
                         mTrickCompleteParticle.Play(true);
@@ -282,11 +282,11 @@ public class PlayerControllerOld : MonoBehaviour
                 {
                     // This is the fill fraction. For example, 0.3 seconds into a 0.6-second trick
                     // gives a half-scale fill.
-                    float temp = mStarTimer / mTrickTime;
-                    mStarFill.localScale = new Vector3(temp, temp, temp);
-                    Vector3 temp2 = mStarOutline.transform.eulerAngles;
-                    temp2.Set(mStarOutline.transform.eulerAngles.x, mStarOutline.transform.eulerAngles.y, -90.0f + 90.0f * temp);
-                    mStarOutline.transform.eulerAngles = temp2;
+                    float mod = mStarTimer / mTrickTime;
+                    mStarFill.localScale = new Vector3(mod, mod, mod);
+                    Vector3 rot = mStarOutline.transform.eulerAngles;
+                    rot.Set(mStarOutline.transform.eulerAngles.x, mStarOutline.transform.eulerAngles.y, -90.0f + 90.0f * mod);
+                    mStarOutline.transform.eulerAngles = rot;
                 }
             }
 
@@ -403,9 +403,9 @@ public class PlayerControllerOld : MonoBehaviour
             }
             else if (other.gameObject.layer == LayerMask.NameToLayer("RampTrigger"))
             {
-                foreach (ParticleSystem TEMP in mRampParticles)
+                foreach (ParticleSystem particle in mRampParticles)
                 {
-                    TEMP.Play(true);
+                    particle.Play(true);
                 }
             }
             else if (other.gameObject.layer == LayerMask.NameToLayer("TrickEnabler"))
@@ -460,9 +460,9 @@ public class PlayerControllerOld : MonoBehaviour
 			}
 			else if(collision.gameObject.layer == LayerMask.NameToLayer("Ground"))
 			{
-				Vector3 temp = mBikeAnimator.transform.eulerAngles;			
-				temp.Set(mBikeAnimator.transform.eulerAngles.x, mBikeAnimator.transform.eulerAngles.y, 0);
-				mBikeAnimator.transform.eulerAngles = temp;
+				Vector3 rot = mBikeAnimator.transform.eulerAngles;			
+				rot.Set(mBikeAnimator.transform.eulerAngles.x, mBikeAnimator.transform.eulerAngles.y, 0);
+				mBikeAnimator.transform.eulerAngles = rot;
 				
 				// Hitting ground is a crash unless the bike already touched the down ramp with its
 				// trick finished.
@@ -477,9 +477,9 @@ public class PlayerControllerOld : MonoBehaviour
 			}
 			else if(collision.gameObject.layer == LayerMask.NameToLayer("Crash"))
 			{
-				Vector3 temp = mBikeAnimator.transform.eulerAngles;			
-				temp.Set(mBikeAnimator.transform.eulerAngles.x, mBikeAnimator.transform.eulerAngles.y, 0);
-				mBikeAnimator.transform.eulerAngles = temp;
+				Vector3 rot = mBikeAnimator.transform.eulerAngles;			
+				rot.Set(mBikeAnimator.transform.eulerAngles.x, mBikeAnimator.transform.eulerAngles.y, 0);
+				mBikeAnimator.transform.eulerAngles = rot;
 				
 				CrashBike();
 				mStarOutline.SetActive(false);

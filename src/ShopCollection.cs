@@ -23,15 +23,15 @@ public class ShopCollection
     public ShopCollection DeserializeFromString(string fileContents)
     {
         XmlSerializer serializer = new XmlSerializer( typeof( ShopCollection ) );
-        StringReader outStr = new System.IO.StringReader( fileContents );
-        XmlTextReader outReader = new System.Xml.XmlTextReader( outStr );
+        StringReader stringReader = new System.IO.StringReader( fileContents );
+        XmlTextReader xmlReader = new System.Xml.XmlTextReader( stringReader );
         // With no resolver, external DTDs and entities referenced by the document are not fetched.
-        outReader.XmlResolver = null;
+        xmlReader.XmlResolver = null;
 
         // Malformed XML makes Deserialize throw, and the readers are then not closed.
-        ShopCollection deserializedData = ( ShopCollection )( serializer.Deserialize( outReader ) );
-        outStr.Close();
-        outReader.Close();
+        ShopCollection deserializedData = ( ShopCollection )( serializer.Deserialize( xmlReader ) );
+        stringReader.Close();
+        xmlReader.Close();
 
         return deserializedData;
     }
@@ -40,13 +40,13 @@ public class ShopCollection
     /// <summary>
     /// Output is the full XML of the collection. A null Bikes or Costumes element is omitted.
     /// </summary>
-    public static string SerializeToXML( ShopCollection bankCollection )
+    public static string SerializeToXML( ShopCollection collection )
     {
         XmlSerializer serializer = new XmlSerializer( typeof( ShopCollection ) );
         StringWriter stringwriter = new System.IO.StringWriter();
         XmlWriter xmlWriter = XmlWriter.Create( stringwriter );
 
-        serializer.Serialize( xmlWriter, bankCollection );
+        serializer.Serialize( xmlWriter, collection );
 
         string serializedString = stringwriter.ToString();
 

@@ -78,13 +78,13 @@ public class SocialPostCollection
 	}
 	
 	/* Serialize data into a string */
-	public static string SerializeToXML(SocialPostCollection bankCollection)
+	public static string SerializeToXML(SocialPostCollection collection)
 	{
 		XmlSerializer serializer = new XmlSerializer(typeof(SocialPostCollection));
 		StringWriter textWriter = new StringWriter();
 		XmlWriter xmlWriter = XmlWriter.Create(textWriter);
 		
-		serializer.Serialize(xmlWriter,bankCollection);
+		serializer.Serialize(xmlWriter,collection);
 		
 		// Only the buffered output is read here; the XmlWriter is not flushed first, so the string
 		// may be incomplete.

@@ -26,32 +26,32 @@ public class WorldsCollection
 		// External entities and DTDs are not resolved while reading the bundled XML.
 		xmlReader.XmlResolver = null;
 		
-		var wordBank = (WorldsCollection)serializer.Deserialize(xmlReader);
+		var worlds = (WorldsCollection)serializer.Deserialize(xmlReader);
 		
 		stringReader.Close();
 		xmlReader.Close();
 		
-		return wordBank;
+		return worlds;
 	}
 	
 	/// <summary>
 	/// Static counterpart of DeserializeFromString. It writes the whole collection back out as XML
 	/// text.
 	/// </summary>
-	public static string SerializeToXML(WorldsCollection bankCollection)
+	public static string SerializeToXML(WorldsCollection collection)
 	{
 		var serializer = new XmlSerializer(typeof(WorldsCollection));
 		var stringWriter = new StringWriter();
 		var xmlWriter = XmlWriter.Create(stringWriter);
 		
-		serializer.Serialize(xmlWriter, bankCollection);
+		serializer.Serialize(xmlWriter, collection);
 		
-		string name = stringWriter.ToString();
+		string serializedString = stringWriter.ToString();
 		
 		stringWriter.Close();
 		xmlWriter.Close();
 		
-		return name;
+		return serializedString;
 	}
 }
 
