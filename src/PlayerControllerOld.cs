@@ -419,9 +419,7 @@ public class PlayerControllerOld : MonoBehaviour
 	{
 		if(mCurrState == ePlayerState.TRACK)
 		{
-			// Layer 8 is compared by number here, while the enter handler looks layers up by name.
-			// Both must refer to the same gesture layer.
-			if(other.gameObject.layer == 8)
+			if(other.gameObject.layer == LayerMask.NameToLayer("GestureTrigger"))
 			{
 				mIsInTrigger = false;
 				mInputTrigger = false;

@@ -15,7 +15,7 @@ public class TrickNode
     /// One slot per direction, indexed by (int)eTrickDir. Every value other than INVALID and MAX
     /// must fall in 0..7.
     /// </summary>
-    private TrickNode[] m_Children = new TrickNode[ 8 ];
+    private TrickNode[] m_Children = new TrickNode[ (int)eTrickDir.MAX ];
 
     private float m_AnimTime = 0.5f;
     private int m_ID = -1;
