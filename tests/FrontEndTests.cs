@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Front-end jobs F1-F8 (issue 5), played through the FrontEnd scene as the host builds it.
+// The front end, played through the FrontEnd scene as the host builds it.
 public class FrontEndTests
 {
 	const string WAIT = "PLEASE WAIT WHILE WE CHECK FOR YOUR PURCHASE INFORMATION";
@@ -31,7 +31,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F1_MenuStartShowsPanelsRiderMusicAndOnlyWorldOneOpen()
+	public void MenuStartShowsPanelsRiderMusicAndOnlyWorldOneOpen()
 	{
 		string log = Play.Log(delegate { Start(); });
 
@@ -64,7 +64,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F2_WorldShowsItsLevelsAndALevelFadesIntoItsScene()
+	public void WorldShowsItsLevelsAndALevelFadesIntoItsScene()
 	{
 		Start();
 		SaveData.Instance().SetLevelCompletion(1, 1, 2);
@@ -87,7 +87,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F3_ShopBuysWithBucksEquipsAndBuzzesWhenTooFew()
+	public void ShopBuysWithBucksEquipsAndBuzzesWhenTooFew()
 	{
 		Start();
 		SaveData.Instance().SpangledBucks = 150;
@@ -113,7 +113,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F4_OptionsToggleAndSaveAndDeleteSaveAsksFirst()
+	public void OptionsToggleAndSaveAndDeleteSaveAsksFirst()
 	{
 		Start();
 		Play.Tap("OBJ_Options");
@@ -142,7 +142,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F5_FacebookAcceptLogsInGrantsFacebikeAndLaterBuysPost()
+	public void FacebookAcceptLogsInGrantsFacebikeAndLaterBuysPost()
 	{
 		Start();
 		SaveData.Instance().SpangledBucks = 100;
@@ -188,7 +188,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F6_FullGameBuyFailsUnpaidAndTheStoresSuccessOpensWorldsPastTwo()
+	public void FullGameBuyFailsUnpaidAndTheStoresSuccessOpensWorldsPastTwo()
 	{
 		Start();
 		SaveData.Instance().SetLevelCompletion(1, 10, 2);
@@ -248,7 +248,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F7_ExtrasLinksPromosCreditsAndQuit()
+	public void ExtrasLinksPromosCreditsAndQuit()
 	{
 		string url = null;
 		bool quit = false;
@@ -294,7 +294,7 @@ public class FrontEndTests
 	}
 
 	[Fact]
-	public void F8_FromALevelBackToMenuOrShopAndNextLevelAfterAWin()
+	public void FromALevelBackToMenuOrShopAndNextLevelAfterAWin()
 	{
 		Start();
 		Play.ToFirstLevel();

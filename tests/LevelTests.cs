@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Level jobs L1-L9 and obstacles/effects/audio O1-O5, played as the host does.
+// Levels, obstacles, effects and audio, played as the host does.
 public class LevelTests
 {
 	static PlayerController Rider { get { return GameManager.Instance().GetPlayerReference(); } }
@@ -99,7 +99,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L1_LevelStartPlaysMusicAndCutsceneWithGamePausedThenShowsHud()
+	public void LevelStartPlaysMusicAndCutsceneWithGamePausedThenShowsHud()
 	{
 		EnterLevel();
 
@@ -118,7 +118,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L1_CutsceneEndsByItselfAndWorldFourAddsAmbients()
+	public void CutsceneEndsByItselfAndWorldFourAddsAmbients()
 	{
 		EnterLevel();
 		Play.Frames(150);
@@ -138,7 +138,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L2_CameraGlidesToRiderThenStartPanelAndTutorialsPauseInTurn()
+	public void CameraGlidesToRiderThenStartPanelAndTutorialsPauseInTurn()
 	{
 		EnterLevel();
 		Play.Tap("OBJ_SkipCutscene", 20);
@@ -175,7 +175,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L3_DragRiderAlongPlacementPanCameraWithinLimitsAndStartSavesSpot()
+	public void DragRiderAlongPlacementPanCameraWithinLimitsAndStartSavesSpot()
 	{
 		ToPlacement();
 		Camera cam = Camera.main;
@@ -219,7 +219,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L4_GoAcceleratesOnTheGroundThenAirAndALandingAtRestWins()
+	public void GoAcceleratesOnTheGroundThenAirAndALandingAtRestWins()
 	{
 		ToTrack();
 		Play.Tap("OBJ_RRevMeter/OBJ_GoButton", 1);
@@ -264,7 +264,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L5_SwipesGiveTheTrickThenStarFillsAndPaysWithFlyText()
+	public void SwipesGiveTheTrickThenStarFillsAndPaysWithFlyText()
 	{
 		ToTrack();
 		Wheels("OBJ_Ground");
@@ -296,7 +296,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L5_ALockedTrickGivesNothing()
+	public void ALockedTrickGivesNothing()
 	{
 		// Straight into the level: the menu has not unlocked the first tricks.
 		Play.Start("LVL_1-1");
@@ -310,7 +310,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L6_CrashWallLaunchesCrashBodyFaceGrindSplashesAndStopEndsAsFail()
+	public void CrashWallLaunchesCrashBodyFaceGrindSplashesAndStopEndsAsFail()
 	{
 		ToTrack();
 		Hit("OBJ_Player", "OBJ_CrashWall", -60f, 0f);
@@ -335,7 +335,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L6_GroundBeforeLandingIsArmedCrashesAndFallToDeathEndsAsFall()
+	public void GroundBeforeLandingIsArmedCrashesAndFallToDeathEndsAsFall()
 	{
 		ToTrack();
 		Enter("OBJ_Player", "OBJ_TrickEnabler");
@@ -351,7 +351,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L9_ScoreTextFollowsEveryPoint()
+	public void ScoreTextFollowsEveryPoint()
 	{
 		Play.Start("LVL_1-1");
 		Assert.Equal("0", Play.Text("TXT_Score"));
@@ -362,7 +362,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L7_WinAtExactlyTheFirstThresholdGivesOneStarMoneyAndSavesBest()
+	public void WinAtExactlyTheFirstThresholdGivesOneStarMoneyAndSavesBest()
 	{
 		ToTrack();
 		Wheels("OBJ_Ground");
@@ -406,7 +406,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L7_StarsCountEachThresholdReachedAndBestIsSavedOnlyWhenBetter()
+	public void StarsCountEachThresholdReachedAndBestIsSavedOnlyWhenBetter()
 	{
 		Play.Start("FrontEnd");
 		LoadLevel(1, 1);
@@ -438,7 +438,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L7_AfterTwoTenWithoutTheFullGameThePurchaseAnswersUnpaid()
+	public void AfterTwoTenWithoutTheFullGameThePurchaseAnswersUnpaid()
 	{
 		Play.Start("FrontEnd");
 		LoadLevel(2, 10);
@@ -457,7 +457,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L8_PauseFreezesRiderParticlesSoundsAndBoxResumeRestoresThem()
+	public void PauseFreezesRiderParticlesSoundsAndBoxResumeRestoresThem()
 	{
 		ToTrack();
 		Play.Tap("OBJ_RRevMeter/OBJ_GoButton", 1);
@@ -487,7 +487,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L8_PauseMenuBrowsesTricksMutesReloadsAndLeaves()
+	public void PauseMenuBrowsesTricksMutesReloadsAndLeaves()
 	{
 		ToTrack();
 		Play.Tap("OBJ_PauseButton", 5);
@@ -513,7 +513,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void L7_NextLevelAfterTenGoesToTheNextWorldAndCreditsAfterTheLast()
+	public void NextLevelAfterTenGoesToTheNextWorldAndCreditsAfterTheLast()
 	{
 		Play.Start("FrontEnd");
 		LoadLevel(1, 10);
@@ -529,7 +529,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void O1_HardHitBreaksTheBoxSoftHitDoesNot()
+	public void HardHitBreaksTheBoxSoftHitDoesNot()
 	{
 		ToTrack();
 		GameObject box = Play.Find("OBJ_Box");
@@ -546,7 +546,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void O2_SeagullsPreWarmSpawnFlyAndPayWhenHit()
+	public void SeagullsPreWarmSpawnFlyAndPayWhenHit()
 	{
 		ToTrack();
 		GameObject spawner = Play.Find("OBJ_SeagullSpawner");
@@ -568,7 +568,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void O3_GatorBitesAfterItsDelayAndAgainEachLoop()
+	public void GatorBitesAfterItsDelayAndAgainEachLoop()
 	{
 		Play.Start("FrontEnd");
 		LoadLevel(1, 2, 1);
@@ -584,7 +584,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void O4_SceneryEffectsLoopBlinkAndTakeTheirCameras()
+	public void SceneryEffectsLoopBlinkAndTakeTheirCameras()
 	{
 		Play.Start("FrontEnd");
 		LoadLevel(1, 2, 1);
@@ -611,7 +611,7 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void O5_SoundPoolMusicDialogPauseAndSceneLoad()
+	public void SoundPoolMusicDialogPauseAndSceneLoad()
 	{
 		Play.Start("FrontEnd");
 		LoadLevel(1, 2);

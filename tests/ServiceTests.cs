@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Services S1-S7: save data, game services, social, analytics, expansion files, scene fades, data XML.
+// Services: save data, game services, social, analytics, expansion files, scene fades, data XML.
 public class ServiceTests
 {
 	static void ToLevelAndBack()
@@ -16,7 +16,7 @@ public class ServiceTests
 		Assert.Equal("FrontEnd", Application.loadedLevelName);
 	}
 
-	// S1
+	// Save data
 	[Fact]
 	public void SettingsSavedOnQuitAreThereWhenTheGameStartsAgain()
 	{
@@ -65,7 +65,7 @@ public class ServiceTests
 		Assert.True(SaveData.Instance().GetOwnsCostume(1));
 	}
 
-	// S2
+	// Game services
 	[Fact]
 	public void SignInOnALaterFrameReportsWorldScoresTotalAndFinishedWorlds()
 	{
@@ -104,7 +104,7 @@ public class ServiceTests
 		Assert.False(GoalTracker.Instance.IsPlayerAuthenticated());
 	}
 
-	// S3
+	// Social
 	[Fact]
 	public void FacebookPostsOnlyWithThePublishPermission()
 	{
@@ -143,7 +143,7 @@ public class ServiceTests
 		Assert.Contains("bbb, image of ", (string)posted[0]);
 	}
 
-	// S4
+	// Analytics
 	[Fact]
 	public void AnalyticsSessionRunsWithTheApp()
 	{
@@ -171,7 +171,7 @@ public class ServiceTests
 		Assert.DoesNotContain("Exception", log);
 	}
 
-	// S5
+	// Expansion files
 	static string ObbFolder()
 	{
 		string folder = Path.Combine(Path.GetTempPath(), "game-test-obb");
@@ -236,7 +236,7 @@ public class ServiceTests
 		GooglePlayDownloader.StorageFolder = "obb";
 	}
 
-	// S6
+	// Scene fades
 	[Fact]
 	public void SceneFadeRefusesRequestsWhileItFadesOutLoadsAndFadesIn()
 	{
@@ -262,7 +262,7 @@ public class ServiceTests
 		Assert.Equal("LVL_1-1", fade.LastScene);
 	}
 
-	// S7
+	// Data XML
 	[Fact]
 	public void DataXmlWrittenBackReadsAgainTheSame()
 	{
